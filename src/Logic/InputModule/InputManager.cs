@@ -1,4 +1,3 @@
-using MelriRo.Common.Resource;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

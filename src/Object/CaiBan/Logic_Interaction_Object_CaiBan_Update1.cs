@@ -3,13 +3,10 @@ using MelriRo.Logic.Logic;
 using MelriRo.Logic.Attribute;
 using MelriRo.Logic.InputModule;
 using MelriRo.Logic.Save;
-using MelriRo.Logic.Player;
-using MelriRo.Logic.Data;
 
 using UnityEngine;
 using MelriRo.Common.Event;
 using MelriRo.Common.Tools;
-using MelriRo.Common.UI;
 using TMPro;
 using MelriRo.Scene.Update;
 

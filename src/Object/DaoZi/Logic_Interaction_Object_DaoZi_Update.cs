@@ -1,6 +1,7 @@
 using System;
 using MelriRo.Common.Event;
 using MelriRo.Logic.InputModule;
+using MelriRo.Logic.Logic;
 using MelriRo.Logic.Save;
 using MelriRo.Scene.Battle;
 using MelriRo.Scene.Update;

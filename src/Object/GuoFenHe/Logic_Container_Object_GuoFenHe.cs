@@ -1,15 +1,9 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UIElements;
-using MelriRo.Common.Animation;
-using MelriRo.Common.StateMachine;
 using MelriRo.Logic.Attribute;
 using MelriRo.Logic.Logic;
 using MelriRo.Logic.Save;
-using MelriRo.Common.Core;
 using MelriRo.Common.Event;
-using MelriRo.Common.FindObject;
 using MelriRo.Scene.Update;
 
 namespace MelriRo.Object.GuoFenHe

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using MelriRo.Logic.Attribute;
-using MelriRo.Logic.Common;
 using MelriRo.Logic.Save;
 using MelriRo.Logic.Logic;
 using MelriRo.Common.Timeline;

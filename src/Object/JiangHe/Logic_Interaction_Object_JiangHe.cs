@@ -1,4 +1,3 @@
-using MelriRo.Common.AnimatorModule;
 using MelriRo.Logic.Attribute;
 using MelriRo.Logic.InputModule;
 using MelriRo.Logic.Logic;

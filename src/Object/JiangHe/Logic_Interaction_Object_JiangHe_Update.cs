@@ -1,5 +1,4 @@
 using MelriRo.Logic.Attribute;
-using MelriRo.Logic.Common;
 using MelriRo.Logic.InputModule;
 using MelriRo.Logic.Logic;
 using UnityEngine;

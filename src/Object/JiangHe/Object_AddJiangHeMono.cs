@@ -1,6 +1,5 @@
 using MelriRo.Common.AnimationModule;
 using MelriRo.Logic.Attribute;
-using MelriRo.Logic.Common;
 using UnityEngine;
 
 namespace MelriRo.Object.JiangHe {
