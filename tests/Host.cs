@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using MelriRo.Logic.InputModule;
 using MelriRo.Logic.Logic;
+using MelriRo.Play;
+using static MelriRo.Play.Build;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,39 +25,20 @@ namespace MelriRo.Tests
             Application.persistentDataPath = dataPath;
         }
 
+        /// <summary>Starts the game as the host does and runs until Menu stands.</summary>
+        public static void Boot(float _battleSeconds = 10)
+        {
+            Engine.Reset();
+            Scenes.battleSeconds = _battleSeconds;
+            Scenes.Register();
+            Scenes.Boot();
+            Frames(30);
+        }
+
         public void Dispose()
         {
             Engine.Reset();
             if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-        }
-
-        /// <summary>A new object; built inactive where fields must be set before its Awake.</summary>
-        public static GameObject Make(string _name, GameObject _parent = null, bool _active = true)
-        {
-            var go = new GameObject(_name);
-            go.SetActive(_active);
-            if (_parent != null) go.transform.SetParent(_parent.transform, false);
-            return go;
-        }
-
-        /// <summary>Sets a serialized field, as the inspector does.</summary>
-        public static T Set<T>(T _target, string _field, object _value)
-        {
-            for (Type type = _target.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field == null) continue;
-                field.SetValue(_target, _value);
-                return _target;
-            }
-            throw new ArgumentException($"{_target.GetType().Name} has no field {_field}");
-        }
-
-        public static T Add<T>(GameObject _go, params object[] _fields) where T : Component
-        {
-            var component = _go.AddComponent<T>();
-            for (int i = 0; i < _fields.Length; i += 2) Set(component, (string)_fields[i], _fields[i + 1]);
-            return component;
         }
 
         public static object Call(object _target, string _method, params object[] _args)
@@ -71,19 +52,12 @@ namespace MelriRo.Tests
             for (int i = 0; i < _count; i++) Engine.Step(_deltaTime);
         }
 
-        /// <summary>The camera, event system and input managers that every scene with input holds.</summary>
+        /// <summary>The camera, event system and input managers of a scene, switched on.</summary>
         public static GameObject MakeInput()
         {
-            var root = Make("Input", null, false);
-            var camera = Make("Main Camera", root);
-            camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(0, 0, -10);
-            camera.AddComponent<Camera>();
-            root.AddComponent<EventSystem>();
-            root.AddComponent<InputManager>();
-            Add<InputDetectionManager>(root, "gameLayerMask", (LayerMask)1);
-            root.SetActive(true);
-            return root;
+            var input = Scenes.BuildInput();
+            input.SetActive(true);
+            return input;
         }
 
         /// <summary>The screen point over a world point, for the default 1920×1080 screen and camera size 5.</summary>

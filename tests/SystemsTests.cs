@@ -12,6 +12,7 @@ using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
+using static MelriRo.Play.Build;
 
 namespace MelriRo.Tests
 {

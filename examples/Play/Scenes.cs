@@ -1,0 +1,144 @@
+using MelriRo.Common.Event;
+using MelriRo.Common.SceneModule;
+using MelriRo.Logic.BattleTime;
+using MelriRo.Logic.GameDate;
+using MelriRo.Logic.InputModule;
+using MelriRo.Logic.Mervel;
+using MelriRo.Logic.Save;
+using MelriRo.Logic.Score;
+using MelriRo.Logic.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using static MelriRo.Play.Build;
+
+namespace MelriRo.Play
+{
+    /// <summary>
+    /// What each scene file holds, built in code when the scene loads; the boot scene starts the game.
+    /// Art is blank. The managers a host or test wants to press are kept here once built.
+    /// </summary>
+    public static class Scenes
+    {
+        /// <summary>Seconds in a day.</summary>
+        public static float battleSeconds = 10;
+
+        public static GameObject prefabs;
+        public static Scene.Menu.UIManager menuUI;
+        public static Logic.UI.UIManager battleUI;
+        public static Scene.Update.UIManager updateUI;
+        public static Scene.Update.UI_BuyInfoDialogMono buyDialog;
+
+        public static void Register()
+        {
+            SceneManager.RegisterScene("Menu", BuildMenu);
+            SceneManager.RegisterScene("Battle", BuildBattle);
+            SceneManager.RegisterScene("Update", BuildUpdate);
+            SceneManager.RegisterScene("None", () => BuildSceneCom("None"));
+        }
+
+        /// <summary>The boot scene: the prefabs of the lasting systems and the GameStart that makes them.</summary>
+        public static GameStart Boot()
+        {
+            prefabs = Make("Prefabs", null, false);
+            UnityEngine.Object.DontDestroyOnLoad(prefabs);
+            var sceneSystem = Make("SceneSystem", prefabs);
+            var cover = Panel("TransitionCover", sceneSystem, new Vector2(960, 540), new Vector2(1920, 1080), false);
+            Add<SceneSystem>(sceneSystem, "transitionObj", cover.gameObject);
+            var saveInfoSystem = Make("SaveInfoSystem", prefabs);
+            saveInfoSystem.AddComponent<SaveInfoSystem>();
+            var audioSystem = Make("AudioSystem", prefabs);
+            Add<AudioSystem>(audioSystem, "uiDialogShowAudioClip", Clip("DialogShow"), "uiDialogHideAudioClip", Clip("DialogHide"),
+                "uiButtonEnterAudioClip", Clip("ButtonEnter"), "uiButtonExitAudioClip", Clip("ButtonExit"), "uiButtonInAudioClip", Clip("ButtonIn"), "uiButtonErrorAudioClip", Clip("ButtonError"));
+            var objectPoolSystem = Make("ObjectPoolSystem", prefabs);
+            objectPoolSystem.AddComponent<ObjectPoolSystem>();
+            objectPoolSystem.AddComponent<DontDestroyOnLoadCom>();
+            var start = Make("GameStart", null, false);
+            var gameStart = Add<GameStart>(start, "systemPrefabs", new[] { sceneSystem, saveInfoSystem, audioSystem, objectPoolSystem });
+            start.SetActive(true);
+            return gameStart;
+        }
+
+        /// <summary>The scene's SceneCom, which activates the given roots in order once the scene stands.</summary>
+        private static SceneCom BuildSceneCom(string _sceneName, params GameObject[] _defaultSceneObjects)
+        {
+            return Add<SceneCom>(Make(_sceneName + "SceneCom"), "sceneName", _sceneName, "createSceneObjectPrefabs", new GameObject[0], "defaultSceneObjects", _defaultSceneObjects);
+        }
+
+        /// <summary>The camera, the event system and the input managers.</summary>
+        public static GameObject BuildInput()
+        {
+            var input = Make("Input", null, false);
+            var camera = Make("Main Camera", input);
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.AddComponent<Camera>();
+            input.AddComponent<EventSystem>();
+            input.AddComponent<InputManager>();
+            Add<InputDetectionManager>(input, "gameLayerMask", (LayerMask)1);
+            return input;
+        }
+
+        private static void BuildMenu()
+        {
+            var canvas = Make("Canvas", null, false);
+            Text("Title", canvas).text = "鸡排摊";
+            menuUI = canvas.AddComponent<Scene.Menu.UIManager>();
+            BuildSceneCom("Menu", canvas);
+        }
+
+        /// <summary>The day's managers and UI. A popup for achievements and the talk bubbles come from pools.</summary>
+        private static void BuildBattle()
+        {
+            var managers = Make("Managers", null, false);
+            var canvas = Make("Canvas", null, false);
+            var scenePrefabs = Make("Prefabs", null, false);
+            managers.AddComponent<EventManager>();
+            Add<ScoreManager>(managers, "scoreTextCom", Text("Score", canvas));
+            var timer = Add<BattleTimeManager>(managers, "timer", battleSeconds, "timeTextCom", Text("Time", canvas), "timeQuickAudioClip", Clip("TimeQuick"), "timeFinishAudioClip", Clip("TimeFinish"));
+            Add<GameDateManager>(managers, "dateTextCom", Text("Date", canvas));
+            BuildMervelManager(managers, canvas, scenePrefabs);
+
+            var menuDialog = Panel("MenuDialog", canvas, new Vector2(960, 540), new Vector2(800, 600), false).gameObject;
+            var finishDialog = Panel("FinishDialog", canvas, new Vector2(960, 540), new Vector2(800, 600), false).gameObject;
+            var talkPrefab = Make("TalkInfo", scenePrefabs);
+            talkPrefab.AddComponent<ObjectRecycleCom>();
+            Add<UI_TalkDialog_TalkInfoMono>(talkPrefab, "contentTextCom", Text("Content", talkPrefab));
+            var talkDialog = Add<UI_TalkDialogMono>(Make("TalkDialog", canvas), "talkInfoPool", Pool("TalkInfoPool", canvas, talkPrefab), "mainAreaTransform", canvas.transform);
+            battleUI = Add<Logic.UI.UIManager>(managers, "battleTimerManagerMono", timer, "menuDialogObj", menuDialog,
+                "bgmVolumeSliderCom", Make("BGMSlider", menuDialog).AddComponent<Slider>(), "audioVolumnSliderCom", Make("AudioSlider", menuDialog).AddComponent<Slider>(),
+                "battleTimerFinishDialog", finishDialog, "battleTimerFinishDialog_ContentTextCom", Text("Content", finishDialog), "ui_TalkDialogMono", talkDialog);
+            BuildSceneCom("Battle", managers, canvas, BuildInput());
+        }
+
+        /// <summary>The achievement manager and its popup pool; the Battle and Update scenes each hold one.</summary>
+        private static void BuildMervelManager(GameObject _managers, GameObject _canvas, GameObject _prefabs)
+        {
+            var popup = Make("MervelInfoDialog", _prefabs);
+            popup.AddComponent<ObjectRecycleCom>();
+            var image = Panel("Image", popup, Vector2.zero, new Vector2(400, 100));
+            var curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.3f, 1), new Keyframe(2.7f, 1), new Keyframe(3, 0));
+            Add<UI_MervelInfoDialog>(popup, "mainImageCom", image, "textCom", Text("Text", popup), "alphaCurve", curve,
+                "anchoredPositionCurve", new AnimationCurve(new Keyframe(0, 0)), "gainAudioClip", Clip("Gain"));
+            Add<MervelManager>(_managers, "mainAreaTransform", _canvas.transform, "mervelInfoPool", Pool("MervelInfoPool", _canvas, popup));
+        }
+
+        private static void BuildUpdate()
+        {
+            var managers = Make("Managers", null, false);
+            var canvas = Make("Canvas", null, false);
+            managers.AddComponent<EventManager>();
+            Add<Scene.Update.ScoreManager>(managers, "scoreTextCom", Text("Money", canvas));
+            BuildMervelManager(managers, canvas, Make("Prefabs", null, false));
+            var dialog = Panel("BuyInfoDialog", canvas, new Vector2(960, 540), new Vector2(800, 600), false).gameObject;
+            var buyButton = Make("BuyButton", dialog);
+            Text("Price", buyButton);
+            var unBuyButton = Make("UnBuyButton", dialog);
+            Text("Price", unBuyButton);
+            buyDialog = Add<Scene.Update.UI_BuyInfoDialogMono>(dialog, "contentTextCom", Text("Content", dialog), "buyButtonObj", buyButton, "unBuyButtonObj", unBuyButton, "maxBuyButtonObj", Make("MaxButton", dialog));
+            updateUI = Add<Scene.Update.UIManager>(managers, "ui_BuyInfoDialogMono", buyDialog);
+            BuildSceneCom("Update", managers, canvas, BuildInput());
+        }
+    }
+}
