@@ -46,14 +46,14 @@ namespace UnityEngine
 
         public void SetParent(Transform _parent) => SetParent(_parent, true);
 
-        public void SetParent(Transform _parent, bool _worldPositionStays)
+        public void SetParent(Transform _parent, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
             if (_parent == null && parentRef != null) gameObject.MoveToScene(root.gameObject.scene);
             SetParentRaw(_parent);
-            if (_worldPositionStays)
+            if (worldPositionStays)
             {
                 position = worldPosition;
                 rotation = worldRotation;
