@@ -7,10 +7,12 @@ using MelriRo.Logic.Mervel;
 using MelriRo.Logic.Save;
 using MelriRo.Logic.Score;
 using MelriRo.Logic.UI;
+using MelriRo.Scene.Battle;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
 using static MelriRo.Play.Build;
 
 namespace MelriRo.Play
@@ -73,7 +75,7 @@ namespace MelriRo.Play
             var camera = Make("Main Camera", input);
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, 0, -10);
-            camera.AddComponent<Camera>();
+            camera.AddComponent<Camera>().orthographicSize = 540;
             input.AddComponent<EventSystem>();
             input.AddComponent<InputManager>();
             Add<InputDetectionManager>(input, "gameLayerMask", (LayerMask)1);
@@ -109,7 +111,51 @@ namespace MelriRo.Play
             battleUI = Add<Logic.UI.UIManager>(managers, "battleTimerManagerMono", timer, "menuDialogObj", menuDialog,
                 "bgmVolumeSliderCom", Make("BGMSlider", menuDialog).AddComponent<Slider>(), "audioVolumnSliderCom", Make("AudioSlider", menuDialog).AddComponent<Slider>(),
                 "battleTimerFinishDialog", finishDialog, "battleTimerFinishDialog_ContentTextCom", Text("Content", finishDialog), "ui_TalkDialogMono", talkDialog);
-            BuildSceneCom("Battle", managers, canvas, BuildInput());
+            BuildSceneCom("Battle", managers, canvas, BuildInput(), BuildStall(scenePrefabs));
+        }
+
+        /// <summary>
+        /// The Battle stall under one root: the object registry, the builder with each object's place
+        /// and prefab per level (nothing for -1), and the fixed table, bag box, display table and
+        /// money table.
+        /// </summary>
+        private static GameObject BuildStall(GameObject _prefabs)
+        {
+            var root = Make("Stall", null, false);
+            root.AddComponent<SceneObject_Objects>();
+            var stall = new Stall(_prefabs);
+            Stall.ZhuoMian(root);
+            foreach (var fixedObject in new[] { stall.DaiZiHe(), stall.ChenLieZhuo(), stall.QianZhuo() })
+            {
+                fixedObject.transform.SetParent(root.transform, false);
+                fixedObject.transform.localPosition = Stall.places[fixedObject.name];
+            }
+            var manager = root.AddComponent<Scene.Update.SceneObjectsManager>();
+            GameObject[] Levels(params GameObject[] _prefabsByLevel) => _prefabsByLevel;
+            Place(manager, root, "caiBan", "CaiBan", null, stall.CaiBan(0), stall.CaiBan(1));
+            Place(manager, root, "daoZi", "DaoZi", null, stall.DaoZi(0), stall.DaoZi(1), stall.DaoZi(2));
+            Place(manager, root, "rouChui", "RouChui", null, stall.RouChui(0), stall.RouChui(1), stall.RouChui(2));
+            Place(manager, root, "guoFenHe", "GuoFenHe", null, stall.GuoFenHe(0), stall.GuoFenHe(1), stall.GuoFenHe(2));
+            var youGuo = Levels(null, stall.YouGuo(0), stall.YouGuo(1));
+            Place(manager, root, "youGuo1", "YouGuo1", youGuo);
+            Place(manager, root, "youGuo2", "YouGuo2", youGuo);
+            Place(manager, root, "rouHe_JiPai", "RouHe_JiPai", null, stall.RouHe(ObjectTypeEnum.RouHe_JiPai));
+            Place(manager, root, "rouHe_JiLiu", "RouHe_JiLiu", null, stall.RouHe(ObjectTypeEnum.RouHe_JiLiu));
+            Place(manager, root, "tiaoLiao_LaJiao", "TiaoLiao_LaJiao", null, stall.TiaoLiao(ObjectTypeEnum.TiaoLiao_LaJiao, 0), stall.TiaoLiao(ObjectTypeEnum.TiaoLiao_LaJiao, 1));
+            Place(manager, root, "tiaoLiao_ZiRan", "TiaoLiao_ZiRan", null, stall.TiaoLiao(ObjectTypeEnum.TiaoLiao_ZiRan, 0), stall.TiaoLiao(ObjectTypeEnum.TiaoLiao_ZiRan, 1));
+            Place(manager, root, "jiangHe_FanQieJiang", "JiangHe_FanQieJiang", null, stall.JiangHe(ObjectTypeEnum.JiangHe_FanQieJiang, 0), stall.JiangHe(ObjectTypeEnum.JiangHe_FanQieJiang, 1));
+            Place(manager, root, "jiangHe_TianMianJiang", "JiangHe_TianMianJiang", null, stall.JiangHe(ObjectTypeEnum.JiangHe_TianMianJiang, 0), stall.JiangHe(ObjectTypeEnum.JiangHe_TianMianJiang, 1));
+            Place(manager, root, "shuaJiangPan", "ShuaJiangPan", null, stall.ShuaJiangPan(0), stall.ShuaJiangPan(1), stall.ShuaJiangPan(2));
+            Place(manager, root, "jiPaiGe", "JiPaiGe", null, stall.JiPaiGe(0), stall.JiPaiGe(1));
+            return root;
+        }
+
+        /// <summary>Sets one SceneObjectsManager entry: a place under _root and its prefabs, index level + 1.</summary>
+        private static void Place(Scene.Update.SceneObjectsManager _manager, GameObject _root, string _field, string _place, params GameObject[] _levelPrefabs)
+        {
+            var place = Make(_place, _root);
+            place.transform.localPosition = Stall.places[_place];
+            Set(_manager, _field, new Scene.Update.SceneObjectsManager.SceneObjectInfo { parent = place.transform, levelPrefabs = _levelPrefabs });
         }
 
         /// <summary>The achievement manager and its popup pool; the Battle and Update scenes each hold one.</summary>

@@ -41,10 +41,16 @@ namespace MelriRo.Logic.InputModule
 
         private void Update()
         {
-            // Only touches are polled; the mouse check methods are never called here, so mouse
-            // input has no effect unless they are wired in elsewhere.
             Touch[] touches = Input.touches;
             HandleTouchEvents(touches);
+            // The mouse is polled only while no touch is down, so a touch is not reported twice.
+            if (touches.Length == 0)
+            {
+                mousePosition = Input.mousePosition;
+                CheckMouseButtonDown();
+                CheckMouseButtonMove();
+                CheckMouseButtonUp();
+            }
         }
 
         private void CheckMouseButtonDown()
@@ -56,8 +62,7 @@ namespace MelriRo.Logic.InputModule
         }
         private void CheckMouseButtonMove()
         {
-            // Mouse move events fire only when the position changes; mousePosition is never
-            // assigned in the code shown here.
+            // Mouse move events fire only when the position changes.
             if(beforeMousePosition != mousePosition)
             {
                 beforeMousePosition = mousePosition;

@@ -63,21 +63,21 @@ namespace MelriRo.Object.DaoZi
 
         private void Update()
         {
-            // Runs every frame even when not punished; once below zero it keeps hiding the object
-            // and unsubscribing, which is harmless but never sets CanUse back to true.
+            // Runs every frame even when not punished; once below zero it keeps hiding the object,
+            // unsubscribing and giving the knife back, which is harmless.
             timer -= Time.deltaTime;
             if (timer <= 0)
             {
                 bePunishObj.SetActive(false);
                 logic_InputDetection.onMouseButtonDown -= OnMouseButtonDown;
+                attribute_CanUse.Value = true;
             }
         }
 
         private void OnMouseButtonDown(InputManager.TouchInfo _touchInfo)
         {
             attribute_HitCount.Value--;
-            // Only the click path restores use; the timeout path hides the effect and stops clicks
-            // but leaves the knife unusable.
+            // The fifth click restores use before the timeout does.
             if (attribute_HitCount.Value <= 0)
             {
                 bePunishObj.SetActive(false);

@@ -32,8 +32,8 @@ namespace MelriRo.Scene.Update
             contentTextCom.text = _args.contentText;
 
             // Both price buttons get the price, so whichever one is shown displays it.
-            buyButtonObj.GetComponentInChildren<TMP_Text>().text = buyInfo.money.ToString();
-            unBuyButtonObj.GetComponentInChildren<TMP_Text>().text = buyInfo.money.ToString();
+            buyButtonObj.GetComponentInChildren<TMP_Text>(true).text = buyInfo.money.ToString();
+            unBuyButtonObj.GetComponentInChildren<TMP_Text>(true).text = buyInfo.money.ToString();
 
             // A maxed item shows only the max button, whatever the balance.
             if (buyInfo.isMax)
