@@ -177,7 +177,8 @@ namespace MelriRo.Play
                         tags.Add($"tag_{tag}Pool");
                         tags.Add(Pool("Tag_" + tag + "Pool", item, tagPrefab));
                     }
-                    Logic<Logic_Container_Object_JiLiuOrJiPai_DaiZi>(item, tags.ToArray());
+                    // On the root before the reset script, whose OnEnable refreshes it.
+                    Add<Logic_Container_Object_JiLiuOrJiPai_DaiZi>(item, tags.ToArray());
                     Logic<Logic_Interaction_Object_JiLiuOrJiPai_DaiZi>(item);
                     Add<Logic_ObjectActive_Object_JiPaiOrJiLiu_DaiZi>(item, "objectType", type, "logic_RendererOutline_TakeMono", bagTakeOutline);
                     break;
