@@ -24,6 +24,7 @@ namespace MelriRo.Tests
         protected GameTest()
         {
             Engine.Reset();
+            UnityEngine.Random.InitState(7);
             Application.persistentDataPath = dataPath;
         }
 

@@ -111,7 +111,7 @@ namespace MelriRo.Play
             battleUI = Add<Logic.UI.UIManager>(managers, "battleTimerManagerMono", timer, "menuDialogObj", menuDialog,
                 "bgmVolumeSliderCom", Make("BGMSlider", menuDialog).AddComponent<Slider>(), "audioVolumnSliderCom", Make("AudioSlider", menuDialog).AddComponent<Slider>(),
                 "battleTimerFinishDialog", finishDialog, "battleTimerFinishDialog_ContentTextCom", Text("Content", finishDialog), "ui_TalkDialogMono", talkDialog);
-            BuildSceneCom("Battle", managers, canvas, BuildInput(), BuildStall(scenePrefabs));
+            BuildSceneCom("Battle", managers, canvas, BuildInput(), BuildStall(scenePrefabs), Units.Build(scenePrefabs));
         }
 
         /// <summary>

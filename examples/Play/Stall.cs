@@ -45,7 +45,7 @@ namespace MelriRo.Play
             ["YouGuo1"] = new Vector3(0, -300), ["YouGuo2"] = new Vector3(150, -300), ["ShuaJiangPan"] = new Vector3(350, -300),
             ["TiaoLiao_LaJiao"] = new Vector3(300, -120), ["TiaoLiao_ZiRan"] = new Vector3(420, -120),
             ["JiangHe_FanQieJiang"] = new Vector3(540, -120), ["JiangHe_TianMianJiang"] = new Vector3(660, -120),
-            ["DaiZiHe"] = new Vector3(600, -300), ["ChenLieZhuo"] = new Vector3(800, -300), ["QianZhuo"] = new Vector3(200, 0),
+            ["DaiZiHe"] = new Vector3(600, -300), ["ChenLieZhuo"] = new Vector3(800, -300), ["QianZhuo"] = new Vector3(200, -30),
             ["JiPaiGe"] = new Vector3(-850, -350),
         };
 
@@ -356,7 +356,8 @@ namespace MelriRo.Play
         /// <summary>The money table where customers' coins land.</summary>
         public GameObject QianZhuo()
         {
-            var go = Obj("QianZhuo", ObjectTypeEnum.QianZhuo, holder, 400);
+            var go = Obj("QianZhuo", ObjectTypeEnum.QianZhuo, holder);
+            Find(go, "Collider").GetComponent<BoxCollider2D>().size = new Vector2(1600, 120);
             Attr(go, "Attribute_ContainerParent", typeof(GameObject));
             var coins = Make("Coins", go);
             Find(go, "Attribute_ContainerParent").GetComponent<Attribute_GameObject>().Value = coins;
@@ -378,10 +379,10 @@ namespace MelriRo.Play
             return Wire(go);
         }
 
-        /// <summary>A body that plays the named timelines and Spine animations.</summary>
+        /// <summary>A root that plays the named timelines and Spine animations.</summary>
         public static void Timeline(GameObject _obj, params string[] _names)
         {
-            var body = _obj.transform.Find("Body").gameObject;
+            var body = _obj;
             body.AddComponent<PlayableDirector>();
             body.AddComponent<TimeScaleCom>();
             var skeleton = body.AddComponent<SkeletonAnimation>();

@@ -1,5 +1,4 @@
 using MelriRo.Common.Event;
-using MelriRo.Logic.Logic;
 using MelriRo.Object.Role;
 using UnityEngine;
 
@@ -43,7 +42,7 @@ namespace MelriRo.Scene.Battle
             }
 
             GameObject role = rolePools[Random.Range(0, rolePools.Length)].GetFreeObject;
-            Logic_Task logic_Task = role.GetComponent<LogicCom>()?.GetLogic<Logic_Task>();
+            Logic_Task logic_Task = role.GetComponentInChildren<Logic_Task>(true);
             if (logic_Task != null)
             {
                 logic_Task.hasTask = Random.value < hasTaskRate;

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using MelriRo.Common.Event;
+using MelriRo.Logic.Attribute;
+using MelriRo.Logic.Logic;
+using MelriRo.Logic.Score;
+using MelriRo.Object.Role;
+using MelriRo.Object.Role.YouHun;
+using MelriRo.Scene.Battle;
+using UnityEngine;
+using Xunit;
+using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
+using static MelriRo.Play.Build;
+
+namespace MelriRo.Tests
+{
+    /// <summary>Customers, critters, coins and talk in a Battle day.</summary>
+    public class CustomerTests : GameTest
+    {
+        private static GameObject Units() => Array.Find(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), root => root.name == "Units");
+
+        private static ObjectPoolManager RolePool(string _name) => Find(Units(), _name).GetComponent<ObjectPoolManager>();
+
+        /// <summary>Sends in a customer of one kind as the spawner does and waits until it stands at the stall.</summary>
+        private static GameObject Customer(Type _punishment, bool _hasTask)
+        {
+            var role = RolePool(_punishment.Name + "Pool").GetFreeObject;
+            var task = role.GetComponent<Logic_Task>();
+            task.hasTask = _hasTask;
+            task.taskRandomCount = new Vector2Int(1, 1);
+            role.SetActive(true);
+            for (int i = 0; i < 600 && !Find(role, "Collider").activeSelf; i++) Frames();
+            return role;
+        }
+
+        /// <summary>A day whose spawner is held back, so that only the customers a test sends come.</summary>
+        private static void StartQuietDay()
+        {
+            StartDay();
+            Units().GetComponent<SceneObject_Units>().enabled = false;
+        }
+
+        private static SO_TaskInfo[] Tasks(GameObject _role) => Get<SO_TaskInfo[]>(_role.GetComponent<Logic_Task>(), "so_TaskInfos");
+
+        /// <summary>A bag of the ordered kind on the display table.</summary>
+        private static GameObject Bag(ObjectTypeEnum _type)
+        {
+            var plate = Stall(ObjectTypeEnum.ShuaJiangPan);
+            var board = Stall(ObjectTypeEnum.CaiBan);
+            Tap(board);
+            Reach(Find(board, "ContainerParent").transform.GetChild(0).gameObject, "Finish");
+            for (int i = 0; i < 4; i++) Tap(Stall(_type == ObjectTypeEnum.JiPai_DaiZi ? ObjectTypeEnum.RouChui : ObjectTypeEnum.DaoZi));
+            var box = Stall(ObjectTypeEnum.GuoFenHe);
+            Drag(Held(board), box);
+            Drag(Held(box).transform.position, Held(box).transform.position + new Vector3(60, 0), 70);
+            Drag(Held(box), Stall(ObjectTypeEnum.YouGuo));
+            Frames(600);
+            Drag(Held(Stall(ObjectTypeEnum.YouGuo)), plate);
+            var piece = Find(plate, "ContainerParent0").transform.GetChild(0).gameObject;
+            Drag(Stall(ObjectTypeEnum.TiaoLiao_LaJiao), piece);
+            Drag(Stall(ObjectTypeEnum.TiaoLiao_ZiRan), piece);
+            Drag(piece, Stall(ObjectTypeEnum.DaiZiHe));
+            foreach (var slot in Attribute<IAttribute_GameObjects>(Stall(ObjectTypeEnum.ChenLieZhuo), "Attribute_ContainerBoxs").Value)
+            {
+                if (slot.transform.childCount > 0 && slot.transform.GetChild(0).gameObject.activeSelf) return slot.transform.GetChild(0).gameObject;
+            }
+            return null;
+        }
+
+        private static List<string> Listen(string _event)
+        {
+            var heard = new List<string>();
+            EventManager.Instance.Register_Event(_event, args => heard.Add(_event));
+            return heard;
+        }
+
+        [Fact]
+        public void Job17_TheSpawnerSendsCustomersWithOrdersOrFreeloadersUntilTheDayEnds()
+        {
+            StartDay(null, 30);
+            var units = Units().GetComponent<SceneObject_Units>();
+            Set(units, "hasTaskRate", 1f);
+            Frames(60 * 12);
+            var customers = new List<Logic_Task>();
+            foreach (var pool in Get<ObjectPoolManager[]>(units, "rolePools"))
+            {
+                foreach (var busy in pool.GetBusyObjects)
+                {
+                    if (busy.GetComponent<Logic_Task>() != null) customers.Add(busy.GetComponent<Logic_Task>());
+                }
+            }
+            Assert.NotEmpty(customers);
+            Assert.All(customers, task => Assert.True(task.hasTask));
+            Assert.Contains(customers, task => Find(task.gameObject, "MainArea").transform.childCount > 0 && Find(task.gameObject, "Ui").activeSelf);
+
+            Set(units, "hasTaskRate", 0f);
+            var freeloader = RolePool("Logic_TaskFail_Punish_NoPool").GetFreeObject;
+            Assert.False(freeloader.GetComponent<Logic_Task>().hasTask);
+            Frames(60 * 20);
+            Assert.False(units.enabled);
+        }
+
+        [Fact]
+        public void Job18_AServedOrderPaysCoinsAndTheCustomerLeavesWhileAFreeloaderRunsOffUnpaid()
+        {
+            StartQuietDay();
+            var paid = Listen("DefrayFood");
+            var unpaid = Listen("DefrayFood_UnTask");
+            var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
+            var task = Tasks(customer)[0];
+            var wrong = Bag(task.taskObjectType == ObjectTypeEnum.JiPai_DaiZi ? ObjectTypeEnum.JiLiu_DaiZi : ObjectTypeEnum.JiPai_DaiZi);
+            Drag(wrong, customer);
+            Assert.False(wrong.activeSelf);
+            Assert.False(task.isFinish);
+
+            var bag = Bag(task.taskObjectType);
+            Drag(bag, customer);
+            Assert.Equal(new[] { "DefrayFood", "DefrayFood" }, paid);
+            Assert.True(task.isFinish);
+            Assert.False(Find(customer, "Ui").activeSelf);
+            var coins = Find(Stall(ObjectTypeEnum.QianZhuo), "Coins").transform;
+            Assert.True(coins.childCount >= task.reward);
+            Frames(240);
+            Assert.False(customer.activeSelf);
+
+            var free = Bag(ObjectTypeEnum.JiPai_DaiZi);
+            var freeloader = Customer(typeof(Logic_TaskFail_Punish_No), false);
+            Drag(free, freeloader);
+            Assert.Equal(new[] { "DefrayFood_UnTask" }, unpaid);
+            Frames(240);
+            Assert.False(freeloader.activeSelf);
+        }
+
+        [Fact]
+        public void Job19_TappingOrSwipingTheMoneyTableCollectsEachCoinAsALike()
+        {
+            StartQuietDay();
+            var table = Stall(ObjectTypeEnum.QianZhuo);
+            var interaction = table.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
+            var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
+            for (int i = 0; i < 3; i++) interaction.GainInteraction(customer);
+            Frames(70);
+            var coins = Find(table, "Coins").transform;
+            Assert.Equal(3, coins.childCount);
+            var first = coins.GetChild(0).position;
+            Touch(0, TouchPhase.Began, Screen(first));
+            Touch(0, TouchPhase.Ended, Screen(first));
+            Assert.True(ScoreManager.Instance.score >= 1);
+            Touch(0, TouchPhase.Began, Screen(-590, -30));
+            for (int x = -590; x <= 990; x += 20) Touch(0, TouchPhase.Moved, Screen(x, -30));
+            Touch(0, TouchPhase.Ended, Screen(990, -30));
+            Assert.Equal(3, ScoreManager.Instance.score);
+            Assert.Equal(0, coins.childCount);
+        }
+
+        [Fact]
+        public void Job20_AnOrderOutOfTimeComplainsPunishesAndTheKnifeRecoversAfterTenSeconds()
+        {
+            StartQuietDay();
+            var over = Listen("RoleTimerOver");
+            var customer = Customer(typeof(Logic_TaskFail_Punish_Role_YouHun), true);
+            var timer = Attribute<IAttribute_Float>(customer, "Attribute_TaskFailTimer");
+            timer.Value = Attribute<IAttribute_Float>(customer, "Attribute_TaskFailTime").Value - 0.05f;
+            Frames(5);
+            Assert.Equal(new[] { "RoleTimerOver" }, over);
+            var body = customer.GetComponent<Spine.Unity.SkeletonAnimation>();
+            body.AnimationState.RaiseEvent("Attack");
+            var canUse = Attribute<IAttribute_Bool>(Stall(ObjectTypeEnum.DaoZi), "Attribute_CanUse");
+            Assert.False(canUse.Value);
+            body.AnimationState.RaiseEvent("Finish");
+            Frames(60 * 9);
+            Assert.False(customer.activeSelf);
+            Assert.False(canUse.Value);
+            Frames(70);
+            Assert.True(canUse.Value);
+
+            Stall(ObjectTypeEnum.DaoZi).GetComponent<LogicCom>().GetLogic<ILogic_BePunish>().BePunish();
+            for (int i = 0; i < 4; i++) Tap(Stall(ObjectTypeEnum.DaoZi));
+            Assert.False(canUse.Value);
+            Tap(Stall(ObjectTypeEnum.DaoZi));
+            Assert.True(canUse.Value);
+        }
+    }
+}
