@@ -17,7 +17,7 @@ namespace MelriRo.Tests
     /// <summary>Customers, critters, coins and talk in a Battle day.</summary>
     public class CustomerTests : GameTest
     {
-        private static GameObject Units() => Array.Find(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), root => root.name == "Units");
+        private static GameObject Units() => Root("Units");
 
         private static ObjectPoolManager RolePool(string _name) => Find(Units(), _name).GetComponent<ObjectPoolManager>();
 
@@ -179,6 +179,56 @@ namespace MelriRo.Tests
             Assert.False(canUse.Value);
             Tap(Stall(ObjectTypeEnum.DaoZi));
             Assert.True(canUse.Value);
+        }
+    
+        [Fact]
+        public void Job21_ATappedCustomerWalksOnAndACritterLeavesAfterThreeTaps()
+        {
+            StartQuietDay();
+            var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
+            var move = customer.GetComponent<MelriRo.Logic.Logic.Logic_Move>();
+            Assert.False(move.enabled);
+            Tap(Find(customer, "Collider"));
+            Assert.True(move.enabled);
+            Assert.Equal(150f, Get<Vector3>(move, "targetPosition").y);
+
+            var critter = RolePool("SheBangPool").GetFreeObject;
+            critter.SetActive(true);
+            var body = critter.GetComponent<Spine.Unity.SkeletonAnimation>();
+            Assert.False(Find(critter, "Collider").activeSelf);
+            body.AnimationState.RaiseEvent("Finish");
+            Assert.True(Find(critter, "Collider").activeSelf);
+            Tap(critter);
+            Tap(critter);
+            Assert.Equal(1, Attribute<IAttribute_Int>(critter, "Attribute_HitCount").Value);
+            Tap(critter);
+            Assert.False(Find(critter, "Collider").activeSelf);
+            Assert.True(critter.activeSelf);
+            body.AnimationState.RaiseEvent("Finish");
+            Assert.False(critter.activeSelf);
+        }
+
+        [Fact]
+        public void Job22_TalkBubblesFollowTheirSpeakerAndGoAfterTwoSecondsOrWithIt()
+        {
+            StartQuietDay();
+            var speaker = Make("Speaker");
+            speaker.transform.position = new Vector3(100, 200);
+            EventManager.Instance.Trigger_Event("ShowTalk", new MelriRo.Logic.UI.EventArgs_TalkInfo { followTransform = speaker.transform, talkContent = "老板！" });
+            var bubble = Find(Root("Canvas"), "TalkInfo(Clone)");
+            Assert.True(bubble.activeSelf);
+            Assert.Equal("老板！", bubble.GetComponentInChildren<TMPro.TMP_Text>().text);
+            speaker.transform.position = new Vector3(300, 250);
+            Frames(60);
+            Assert.Equal(speaker.transform.position, bubble.transform.position);
+            Frames(65);
+            Assert.False(bubble.activeSelf);
+
+            EventManager.Instance.Trigger_Event("ShowTalk", new MelriRo.Logic.UI.EventArgs_TalkInfo { followTransform = speaker.transform, talkContent = "走了" });
+            Assert.True(bubble.activeSelf);
+            speaker.SetActive(false);
+            Frames();
+            Assert.False(bubble.activeSelf);
         }
     }
 }

@@ -77,6 +77,8 @@ namespace MelriRo.Tests
             Frames(30);
         }
 
+        public static GameObject Root(string _name) => Array.Find(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), root => root.name == _name);
+
         /// <summary>The live stall object of that type.</summary>
         public static GameObject Stall(ObjectTypeEnum _type) => MelriRo.Scene.Battle.SceneObject_Objects.Instance.GetObjectByAttribute_ObjectType(_type);
 

@@ -184,7 +184,37 @@ namespace MelriRo.Play
             Text("Price", unBuyButton);
             buyDialog = Add<Scene.Update.UI_BuyInfoDialogMono>(dialog, "contentTextCom", Text("Content", dialog), "buyButtonObj", buyButton, "unBuyButtonObj", unBuyButton, "maxBuyButtonObj", Make("MaxButton", dialog));
             updateUI = Add<Scene.Update.UIManager>(managers, "ui_BuyInfoDialogMono", buyDialog);
-            BuildSceneCom("Update", managers, canvas, BuildInput());
+            BuildSceneCom("Update", managers, canvas, BuildInput(), BuildMarkers(Make("Prefabs", null, false)));
+        }
+
+        /// <summary>The shop: each object's upgrade marker for its saved level, where the stall would stand.</summary>
+        private static GameObject BuildMarkers(GameObject _prefabs)
+        {
+            var root = Make("Markers", null, false);
+            var stall = new Stall(_prefabs);
+            var bagBox = stall.Marker<Object.DaiZiHe.Logic_Interaction_Object_DaiZiHe_Update>("DaiZiHe");
+            bagBox.transform.SetParent(root.transform, false);
+            bagBox.transform.localPosition = Stall.places["DaiZiHe"];
+            var manager = root.AddComponent<Scene.Update.SceneObjectsManager>();
+            Place(manager, root, "caiBan", "CaiBan", null, stall.Marker<Object.CaiBan.Logic_Interaction_Object_CaiBan_Update>("CaiBan", "updateMoney", 100),
+                stall.Marker<Object.CaiBan.Logic_Interaction_Object_CaiBan_Update1>("CaiBan"));
+            Place(manager, root, "daoZi", "DaoZi", stall.Markers<Object.DaoZi.Logic_Interaction_Object_DaoZi_Update>("DaoZi", 0, 2));
+            Place(manager, root, "rouChui", "RouChui", stall.Markers<Object.RouChui.Logic_Interaction_Object_RouChui_Update>("RouChui", 0, 2));
+            Place(manager, root, "guoFenHe", "GuoFenHe", stall.Markers<Object.GuoFenHe.Logic_Interaction_Object_GuoFenHe_Update>("GuoFenHe", 0, 2));
+            Place(manager, root, "shuaJiangPan", "ShuaJiangPan", stall.Markers<Object.ShuaJiangPan.Logic_Interaction_Object_ShuaJiangPan_Update>("ShuaJiangPan", 0, 2));
+            Place(manager, root, "jiPaiGe", "JiPaiGe", stall.Markers<Object.JiPaiGe.Logic_Interaction_Object_JiPaiGe_Update>("JiPaiGe", 0, 1));
+            for (int index = 0; index < 2; index++)
+            {
+                var youGuo = stall.Markers<Object.YouGuo.Logic_Interaction_Object_YouGuo_Update>("YouGuo", index - 1, 1, "Attribute_YouGuoIndex", index);
+                Place(manager, root, "youGuo" + (index + 1), "YouGuo" + (index + 1), youGuo);
+            }
+            foreach (var type in new[] { ObjectTypeEnum.RouHe_JiPai, ObjectTypeEnum.RouHe_JiLiu })
+                Place(manager, root, "rouHe_" + type.ToString().Substring(6), type.ToString(), stall.Markers<Object.RouHe.JiLiu.Logic_Interaction_Object_RouHe_JiLiuOrJiPai_Update>(type.ToString(), -1, 0, "objectType", type));
+            foreach (var type in new[] { ObjectTypeEnum.TiaoLiao_LaJiao, ObjectTypeEnum.TiaoLiao_ZiRan })
+                Place(manager, root, "tiaoLiao_" + type.ToString().Substring(9), type.ToString(), stall.Markers<Object.TiaoLiao.Logic_Interaction_Object_TiaoLiao_Update>(type.ToString(), 0, 1, "objectType", type));
+            foreach (var type in new[] { ObjectTypeEnum.JiangHe_FanQieJiang, ObjectTypeEnum.JiangHe_TianMianJiang })
+                Place(manager, root, "jiangHe_" + type.ToString().Substring(8), type.ToString(), stall.Markers<Object.JiangHe.Logic_Interaction_Object_JiangHe_Update>(type.ToString(), -1, 1, "objectType", type));
+            return root;
         }
     }
 }

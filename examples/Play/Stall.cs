@@ -402,5 +402,35 @@ namespace MelriRo.Play
             go.SetActive(true);
             return go;
         }
+    
+        /// <summary>A shop marker: tapping it offers the next level of its object.</summary>
+        public GameObject Marker<T>(string _name, params object[] _fields) where T : Component
+        {
+            var go = Obj(_name + "_Update", ObjectTypeEnum.None, holder, 160);
+            int index = Array.IndexOf(_fields, "Attribute_YouGuoIndex");
+            if (index >= 0) Attr(go, "Attribute_YouGuoIndex", _fields[index + 1]);
+            if (index >= 0)
+            {
+                var rest = new List<object>(_fields);
+                rest.RemoveRange(index, 2);
+                _fields = rest.ToArray();
+            }
+            Input(go);
+            Logic<T>(go, _fields);
+            return Wire(go);
+        }
+
+        /// <summary>The markers of one object for levels -1 (not bought) to its top: each buys the next level, the last is at its maximum.</summary>
+        public GameObject[] Markers<T>(string _name, int _fromLevel, int _maxLevel, params object[] _fields) where T : Component
+        {
+            var markers = new GameObject[_maxLevel + 2];
+            for (int level = _fromLevel; level <= _maxLevel; level++)
+            {
+                var fields = new List<object>(_fields) { "updatedLevel", Math.Min(level + 1, _maxLevel), "updateMoney", 100 * (level + 2),
+                    "isMax", level == _maxLevel, "updateContentText", $"{_name}：升级到{level + 1}级" };
+                markers[level + 1] = Marker<T>(_name, fields.ToArray());
+            }
+            return markers;
+        }
     }
 }
