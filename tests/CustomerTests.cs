@@ -132,6 +132,43 @@ namespace MelriRo.Tests
         }
 
         [Fact]
+        public void Task_AnItemCompletesTheOrderWithExactlyItsSeasoningsElseTheFirstOfItsKind()
+        {
+            var chili = new[] { ObjectTypeEnum.TiaoLiao_LaJiao };
+            Assert.True(Logic_Task.AreEqual(null, null));
+            Assert.False(Logic_Task.AreEqual(chili, null));
+            Assert.False(Logic_Task.AreEqual(chili, new HashSet<ObjectTypeEnum>()));
+            Assert.False(Logic_Task.AreEqual(chili, new HashSet<ObjectTypeEnum> { ObjectTypeEnum.TiaoLiao_ZiRan }));
+            Assert.True(Logic_Task.AreEqual(chili, new HashSet<ObjectTypeEnum>(chili)));
+
+            StartQuietDay();
+            var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
+            var task = customer.GetComponent<Logic_Task>();
+            var plain = ScriptableObject.CreateInstance<SO_TaskInfo>();
+            plain.taskObjectType = ObjectTypeEnum.JiPai_DaiZi;
+            plain.containsTiaoLiaoObjectTypes = chili;
+            var full = ScriptableObject.CreateInstance<SO_TaskInfo>();
+            full.taskObjectType = ObjectTypeEnum.JiPai_DaiZi;
+            Set(task, "so_TaskInfos", new[] { plain, full });
+            GameObject Item(params ObjectTypeEnum[] _seasonings)
+            {
+                var bag = Obj("JiPai_DaiZi", ObjectTypeEnum.JiPai_DaiZi, Make("Prefabs", null, false));
+                Attr(bag, "Attribute_InteractionProgress", 0.6f);
+                ((Attribute_ObjectTypeHashSet)Attr(bag, "Attribute_ObjectTypeHashSet_ShuaJiang", typeof(HashSet<ObjectTypeEnum>))).ObjectTypes.UnionWith(_seasonings);
+                bag.transform.SetParent(null);
+                return bag;
+            }
+
+            task.SubmitTaskObject(Item(ObjectTypeEnum.TiaoLiao_LaJiao, ObjectTypeEnum.TiaoLiao_ZiRan));
+            Assert.True(full.isFinish);
+            Assert.False(plain.isFinish);
+            Assert.Equal(0, Find(Stall(ObjectTypeEnum.QianZhuo), "Coins").transform.childCount);
+            task.SubmitTaskObject(Item());
+            Assert.True(plain.isFinish);
+            Assert.Equal(full.reward + plain.reward + 3, Find(Stall(ObjectTypeEnum.QianZhuo), "Coins").transform.childCount);
+        }
+
+        [Fact]
         public void Job19_TappingOrSwipingTheMoneyTableCollectsEachCoinAsALike()
         {
             StartQuietDay();

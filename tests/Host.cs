@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using MelriRo.Logic.Attribute;
 using MelriRo.Logic.Logic;
@@ -42,12 +41,6 @@ namespace MelriRo.Tests
         {
             Engine.Reset();
             if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-        }
-
-        public static object Call(object _target, string _method, params object[] _args)
-        {
-            var method = _target.GetType().GetMethod(_method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return method.Invoke(_target, BindingFlags.DoNotWrapExceptions, null, _args, null);
         }
 
         public static void Frames(int _count = 1, float _deltaTime = 1f / 60f)
@@ -113,24 +106,5 @@ namespace MelriRo.Tests
             Input.SetTouches(new UnityEngine.Touch { fingerId = _finger, phase = _phase, position = _screen });
             Engine.Step();
         }
-
-        /// <summary>An object with a collider, a LogicCom and an AttributeCom on its root, and holders for its logic and attribute children.</summary>
-        public static GameObject MakeObject(string _name, GameObject _parent = null, float _x = 0, float _y = 0)
-        {
-            var go = Make(_name, _parent, false);
-            go.transform.position = new Vector3(_x, _y, 0);
-            go.AddComponent<BoxCollider2D>();
-            Add<LogicCom>(go, "logicParent", Make("Logic", go));
-            Add<AttributeCom>(go, "attributeParent", Make("Attribute", go));
-            return go;
-        }
-
-        public static T AddLogic<T>(GameObject _object, params object[] _fields) where T : Component
-            => Add<T>(Make(typeof(T).Name, _object.transform.Find("Logic").gameObject), _fields);
-
-        public static T AddAttribute<T>(GameObject _object, string _name, params object[] _fields) where T : Component
-            => Add<T>(Make(_name, _object.transform.Find("Attribute").gameObject), _fields);
-
-        public static Logic_InputDetection Detection(GameObject _object) => AddLogic<Logic_InputDetection>(_object);
     }
 }

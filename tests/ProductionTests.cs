@@ -68,6 +68,24 @@ namespace MelriRo.Tests
         }
 
         [Fact]
+        public void Board_TakesToolsOnRawOrHalfDoneChickenAndGivesUpOnlyAFinishedPiece()
+        {
+            StartDay();
+            var board = Stall(ObjectTypeEnum.CaiBan);
+            var interaction = board.GetComponent<MelriRo.Logic.Logic.LogicCom>().GetLogic<MelriRo.Logic.Logic.ILogic_Interaction>();
+            var type = Find(board, "Attribute_ContainerType").GetComponent<Attribute_ContainerType>();
+            foreach (Attribute_ContainerType.ContainerTypeEnum state in System.Enum.GetValues(typeof(Attribute_ContainerType.ContainerTypeEnum)))
+            {
+                type.ContainerType = state;
+                bool raw = state is Attribute_ContainerType.ContainerTypeEnum.JiRou or Attribute_ContainerType.ContainerTypeEnum.ToJiPai or Attribute_ContainerType.ContainerTypeEnum.ToJiLiu;
+                Assert.Equal(raw, interaction.CanInteraction(Stall(ObjectTypeEnum.DaoZi)));
+                Assert.Equal(raw, interaction.CanInteraction(Stall(ObjectTypeEnum.RouChui)));
+                Assert.False(interaction.CanInteraction(Stall(ObjectTypeEnum.GuoFenHe)));
+                Assert.Equal(state is Attribute_ContainerType.ContainerTypeEnum.JiPai or Attribute_ContainerType.ContainerTypeEnum.JiLiu, interaction.CanInteraction(null));
+            }
+        }
+
+        [Fact]
         public void Job06_KnifeTapsCutTheChickenIntoStripsAndAnIdleKnifeRefuses()
         {
             StartDay();

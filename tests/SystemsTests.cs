@@ -21,12 +21,12 @@ namespace MelriRo.Tests
         [Fact]
         public void Registries_FindTheirChildrenByTypeInChildOrderAndByObjectName()
         {
-            var go = MakeObject("CaiBan");
-            var own = AddAttribute<Attribute_ObjectType>(go, "Attribute_ObjectType", "objectType", ObjectTypeEnum.CaiBan);
-            AddAttribute<Attribute_ObjectType>(go, "Attribute_Container_ObjectType", "objectType", ObjectTypeEnum.JiRou);
-            var progress = AddAttribute<Attribute_Float>(go, "Attribute_ContainerProgress", "value", 0.5f);
-            var detection = Detection(go);
-            go.SetActive(true);
+            var go = Obj("CaiBan", ObjectTypeEnum.CaiBan, Make("Prefabs", null, false));
+            var own = Find(go, "Attribute_ObjectType").GetComponent<Attribute_ObjectType>();
+            Attr(go, "Attribute_Container_ObjectType", ObjectTypeEnum.JiRou);
+            var progress = Attr(go, "Attribute_ContainerProgress", 0.5f);
+            var detection = Logic<Logic_InputDetection>(go);
+            go.transform.SetParent(null);
 
             var attributeCom = go.GetComponent<AttributeCom>();
             Assert.Same(own, attributeCom.GetAttribute<IAttribute_ObjectType>());
@@ -42,31 +42,28 @@ namespace MelriRo.Tests
         public void Job03_TouchReachesTheObjectUnderItAndItsFingerKeepsIt()
         {
             MakeInput();
-            var left = MakeObject("Left", null, -2, 0);
-            var right = MakeObject("Right", null, 2, 0);
             var seen = new List<string>();
-            foreach (var go in new[] { left, right })
+            foreach (var x in new[] { -200, 200 })
             {
-                var detection = Detection(go);
+                var go = Obj(x < 0 ? "Left" : "Right", ObjectTypeEnum.None, Make("Prefabs", null, false));
+                go.transform.position = new Vector3(x, 0);
+                var detection = Logic<Logic_InputDetection>(go);
                 detection.onMouseButtonDown += touch => seen.Add($"{go.name} down {touch.ID}");
                 detection.onMouseButtonMove += touch => seen.Add($"{go.name} move {touch.ID}");
                 detection.onMouseButtonUp += touch => seen.Add($"{go.name} up {touch.ID}");
-                go.SetActive(true);
+                go.transform.SetParent(null);
             }
-            var panel = Make("Panel", null, false);
-            panel.AddComponent<Image>();
-            panel.SetActive(true);
-            panel.transform.position = Screen(2, 0);
+            var panel = Panel("Panel", null, Screen(200, 0), new Vector2(100, 100));
             Frames();
 
-            Touch(0, TouchPhase.Began, Screen(-2, 0));
-            Touch(0, TouchPhase.Moved, Screen(5, 3));
-            Touch(1, TouchPhase.Began, Screen(-2, 0));
-            Touch(0, TouchPhase.Ended, Screen(5, 3));
-            Touch(1, TouchPhase.Ended, Screen(-2, 0));
-            Touch(2, TouchPhase.Began, Screen(2, 0));
-            panel.SetActive(false);
-            Touch(3, TouchPhase.Began, Screen(2, 0));
+            Touch(0, TouchPhase.Began, Screen(-200, 0));
+            Touch(0, TouchPhase.Moved, Screen(500, 300));
+            Touch(1, TouchPhase.Began, Screen(-200, 0));
+            Touch(0, TouchPhase.Ended, Screen(500, 300));
+            Touch(1, TouchPhase.Ended, Screen(-200, 0));
+            Touch(2, TouchPhase.Began, Screen(200, 0));
+            panel.gameObject.SetActive(false);
+            Touch(3, TouchPhase.Began, Screen(200, 0));
 
             Assert.Equal(new[] { "Left down 0", "Left move 0", "Left down 1", "Left up 1", "Right down 3" }, seen);
         }
@@ -208,11 +205,10 @@ namespace MelriRo.Tests
         [InlineData(1f, new[] { ObjectTypeEnum.TiaoLiao_LaJiao, ObjectTypeEnum.TiaoLiao_ZiRan }, 8)]
         public void TaskInfo_RewardsDonenessAndSeasonings(float _progress, ObjectTypeEnum[] _seasonings, int _reward)
         {
-            var bag = MakeObject("JiPai_DaiZi");
-            AddAttribute<Attribute_Float>(bag, "Attribute_InteractionProgress", "value", _progress);
-            var set = AddAttribute<Attribute_ObjectTypeHashSet>(bag, "Attribute_ObjectTypeHashSet_ShuaJiang");
-            set.ObjectTypes.UnionWith(_seasonings);
-            bag.SetActive(true);
+            var bag = Obj("JiPai_DaiZi", ObjectTypeEnum.JiPai_DaiZi, Make("Prefabs", null, false));
+            Attr(bag, "Attribute_InteractionProgress", _progress);
+            ((Attribute_ObjectTypeHashSet)Attr(bag, "Attribute_ObjectTypeHashSet_ShuaJiang", typeof(HashSet<ObjectTypeEnum>))).ObjectTypes.UnionWith(_seasonings);
+            bag.transform.SetParent(null);
             var task = ScriptableObject.CreateInstance<SO_TaskInfo>();
 
             task.SubmitTaskObject(bag);
