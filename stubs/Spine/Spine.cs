@@ -28,7 +28,7 @@ namespace Spine
     public class Slot
     {
         public SlotData Data { get; }
-        public Color color { get; private set; } = Color.white;
+        private Color color = Color.white;
         public Slot(SlotData _data) { Data = _data; }
         public void SetColor(Color _color) => color = _color;
     }

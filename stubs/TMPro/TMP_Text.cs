@@ -8,6 +8,4 @@ namespace TMPro
 
         public TMP_Text() { raycastTarget = false; }
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 }

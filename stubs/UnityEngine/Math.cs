@@ -43,7 +43,6 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => MathF.Sqrt(sqrMagnitude);
         public float sqrMagnitude => x * x + y * y + z * z;
-        public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static Vector3 operator +(Vector3 _a, Vector3 _b) => new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z);
         public static Vector3 operator -(Vector3 _a, Vector3 _b) => new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z);
         public static Vector3 operator -(Vector3 _a) => new Vector3(-_a.x, -_a.y, -_a.z);
@@ -54,7 +53,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 _a, Vector3 _b) => !(_a == _b);
         public static Vector3 Scale(Vector3 _a, Vector3 _b) => new Vector3(_a.x * _b.x, _a.y * _b.y, _a.z * _b.z);
         internal static Vector3 InverseScale(Vector3 _a, Vector3 _b) => new Vector3(_b.x == 0 ? 0 : _a.x / _b.x, _b.y == 0 ? 0 : _a.y / _b.y, _b.z == 0 ? 0 : _a.z / _b.z);
-        public static float Distance(Vector3 _a, Vector3 _b) => (_a - _b).magnitude;
         public static Vector3 Lerp(Vector3 _a, Vector3 _b, float _t) => _a + (_b - _a) * Mathf.Clamp01(_t);
 
         public static Vector3 MoveTowards(Vector3 _current, Vector3 _target, float _maxDistanceDelta)
@@ -93,19 +91,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion _q) => new Quaternion(-_q.x, -_q.y, -_q.z, _q.w);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float sinX = Mathf.Clamp(2 * (w * x - y * z), -1, 1);
-                float ex = MathF.Asin(sinX);
-                float ey = MathF.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
-                float ez = MathF.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-                float Wrap(float _radians) => (_radians * Mathf.Rad2Deg + 360) % 360;
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-        }
-
         public static Quaternion operator *(Quaternion _a, Quaternion _b) => new Quaternion(
             _a.w * _b.x + _a.x * _b.w + _a.y * _b.z - _a.z * _b.y,
             _a.w * _b.y + _a.y * _b.w + _a.z * _b.x - _a.x * _b.z,
@@ -130,10 +115,9 @@ namespace UnityEngine
         public static Color green => new Color(0, 1, 0);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color clear => new Color(0, 0, 0, 0);
         public static bool operator ==(Color _a, Color _b) => _a.r == _b.r && _a.g == _b.g && _a.b == _b.b && _a.a == _b.a;
         public static bool operator !=(Color _a, Color _b) => !(_a == _b);
-        public static Color Lerp(Color _a, Color _b, float _t)
+        internal static Color Lerp(Color _a, Color _b, float _t)
         {
             _t = Mathf.Clamp01(_t);
             return new Color(_a.r + (_b.r - _a.r) * _t, _a.g + (_b.g - _a.g) * _t, _a.b + (_b.b - _a.b) * _t, _a.a + (_b.a - _a.a) * _t);
@@ -148,7 +132,6 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
         public static float Clamp(float _value, float _min, float _max) => _value < _min ? _min : _value > _max ? _max : _value;
-        public static int Clamp(int _value, int _min, int _max) => _value < _min ? _min : _value > _max ? _max : _value;
         public static float Clamp01(float _value) => Clamp(_value, 0, 1);
         public static float Lerp(float _a, float _b, float _t) => _a + (_b - _a) * Clamp01(_t);
         public static float InverseLerp(float _a, float _b, float _value) => _a == _b ? 0 : Clamp01((_value - _a) / (_b - _a));
@@ -156,8 +139,6 @@ namespace UnityEngine
         public static int FloorToInt(float _value) => (int)MathF.Floor(_value);
         public static float Min(float _a, float _b) => _a < _b ? _a : _b;
         public static int Min(int _a, int _b) => _a < _b ? _a : _b;
-        public static float Max(float _a, float _b) => _a > _b ? _a : _b;
-        public static float Abs(float _value) => MathF.Abs(_value);
     }
 
     public static class Random

@@ -38,8 +38,6 @@ namespace UnityEngine
             foreach (var coroutine in coroutines) coroutine.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object _message) => Debug.Log(_message);
     }
 
     public class YieldInstruction { }
@@ -102,17 +100,11 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float deltaTime => inFixedUpdate ? fixedDeltaTime : frameDeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float _unscaled)
         {
             unscaledDeltaTime = _unscaled;
             frameDeltaTime = _unscaled * timeScale;
-            time += frameDeltaTime;
-            unscaledTime += _unscaled;
-            frameCount++;
         }
     }
 

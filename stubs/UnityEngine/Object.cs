@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string _header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string _tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float _min, float _max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int _minLines, int _maxLines) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName; public string menuName; }
@@ -69,8 +67,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T _original) where T : Object => Instantiate(_original, null, false);
 
-        public static T Instantiate<T>(T _original, Transform _parent) where T : Object => Instantiate(_original, _parent, false);
-
         public static T Instantiate<T>(T _original, Transform _parent, bool _worldPositionStays) where T : Object
         {
             if (_original is ScriptableObject scriptable)
@@ -98,14 +94,6 @@ namespace UnityEngine
             return _original is GameObject ? (T)(Object)clone : (T)map[_original];
         }
 
-        public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation, Transform _parent = null) where T : Object
-        {
-            T result = Instantiate(_original, _parent, false);
-            Transform transform = result as GameObject != null ? (result as GameObject).transform : (result as Component).transform;
-            transform.position = _position;
-            transform.rotation = _rotation;
-            return result;
-        }
     }
 
     /// <summary>Copies what Unity serializes (public and [SerializeField] fields) from one object to its clone.</summary>

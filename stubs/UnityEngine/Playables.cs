@@ -29,9 +29,9 @@ namespace UnityEngine.Playables
     {
         internal double speed = 1;
         public PlayableAsset playableAsset { get; private set; }
-        public DirectorWrapMode extrapolationMode;
+        private DirectorWrapMode extrapolationMode;
+        private bool playing;
         public double time;
-        public bool playing { get; private set; }
         public event Action<PlayableDirector> stopped;
         public PlayableGraph playableGraph => new PlayableGraph { director = this };
 
@@ -44,7 +44,7 @@ namespace UnityEngine.Playables
             playing = true;
         }
 
-        public void Stop()
+        private void Stop()
         {
             if (!playing) return;
             playing = false;

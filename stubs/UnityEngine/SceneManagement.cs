@@ -36,10 +36,7 @@ namespace UnityEngine.SceneManagement
         public bool loaded = true;
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     /// <summary>Loads at once: the objects a scene name builds are made in the call.</summary>
     public static class SceneManager
@@ -70,7 +67,6 @@ namespace UnityEngine.SceneManagement
         public static void RegisterScene(string _sceneName, Action _build) => builders[_sceneName] = _build;
 
         public static int sceneCount => scenes.Count;
-        public static Scene GetSceneAt(int _index) => scenes[_index];
         public static Scene GetActiveScene() => active;
 
         public static Scene GetSceneByName(string _name) => scenes.Find(scene => scene.name == _name);

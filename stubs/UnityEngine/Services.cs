@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object _message) => Console.WriteLine(_message);
-        public static void LogWarning(object _message) => Console.WriteLine("Warning: " + _message);
         public static void LogError(object _message) => Console.Error.WriteLine("Error: " + _message);
     }
 
@@ -41,13 +40,6 @@ namespace UnityEngine
         private static IEnumerable<string> Each(Array _array)
         {
             foreach (var item in _array) yield return item == null ? "null" : item.GetType().IsPrimitive || item is string ? JsonSerializer.Serialize(item) : Write(item);
-        }
-
-        public static T FromJson<T>(string _json)
-        {
-            var result = Activator.CreateInstance<T>();
-            FromJsonOverwrite(_json, result);
-            return result;
         }
 
         public static void FromJsonOverwrite(string _json, object _objectToOverwrite)
@@ -163,12 +155,11 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         internal override bool Contains(Vector2 _point)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 center = transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y);
+            Vector3 center = transform.position;
             return MathF.Abs(_point.x - center.x) <= MathF.Abs(size.x * scale.x) / 2 && MathF.Abs(_point.y - center.y) <= MathF.Abs(size.y * scale.y) / 2;
         }
     }
@@ -213,12 +204,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture2D mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetColor(string _name, Color _color) => colors[_name] = _color;
         public Color GetColor(string _name) => colors.TryGetValue(_name, out var color) ? color : Color.white;
         public void SetTexture(string _name, Texture2D _texture) => textures[_name] = _texture;
-        public Texture2D GetTexture(string _name) => textures.TryGetValue(_name, out var texture) ? texture : null;
     }
 
     public class Renderer : Component
@@ -278,6 +266,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        /// <summary>Host side: the state last played.</summary>
         public string currentState { get; private set; }
 
         public void Play(string _stateName) => currentState = _stateName;

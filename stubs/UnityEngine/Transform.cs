@@ -25,9 +25,8 @@ namespace UnityEngine
         public Transform GetChild(int _index) => children[_index];
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
-        public Vector3 lossyScale => parentRef == null ? localScaleValue : Vector3.Scale(parentRef.lossyScale, localScaleValue);
+        internal Vector3 lossyScale => parentRef == null ? localScaleValue : Vector3.Scale(parentRef.lossyScale, localScaleValue);
 
         public Vector3 position
         {
@@ -40,9 +39,6 @@ namespace UnityEngine
             get => parentRef == null ? localRotationValue : parentRef.rotation * localRotationValue;
             set => localRotationValue = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value;
         }
-
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotationValue = Quaternion.Euler(value); }
 
         public void SetParent(Transform _parent) => SetParent(_parent, true);
 
@@ -67,20 +63,6 @@ namespace UnityEngine
             parentRef?.children.Remove(this);
             parentRef = _parent;
             _parent?.children.Add(this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Add(this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Insert(0, this);
         }
 
         public Transform Find(string _name) => children.Find(child => child.name == _name);
