@@ -11,6 +11,7 @@ using UnityEngine;
 using Xunit;
 using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
 using static MelriRo.Play.Build;
+using static MelriRo.Play.Player;
 
 namespace MelriRo.Tests
 {
@@ -41,31 +42,6 @@ namespace MelriRo.Tests
         }
 
         private static SO_TaskInfo[] Tasks(GameObject _role) => Get<SO_TaskInfo[]>(_role.GetComponent<Logic_Task>(), "so_TaskInfos");
-
-        /// <summary>A bag of the ordered kind on the display table.</summary>
-        private static GameObject Bag(ObjectTypeEnum _type)
-        {
-            var plate = Stall(ObjectTypeEnum.ShuaJiangPan);
-            var board = Stall(ObjectTypeEnum.CaiBan);
-            Tap(board);
-            Reach(Find(board, "ContainerParent").transform.GetChild(0).gameObject, "Finish");
-            for (int i = 0; i < 4; i++) Tap(Stall(_type == ObjectTypeEnum.JiPai_DaiZi ? ObjectTypeEnum.RouChui : ObjectTypeEnum.DaoZi));
-            var box = Stall(ObjectTypeEnum.GuoFenHe);
-            Drag(Held(board), box);
-            Drag(Held(box).transform.position, Held(box).transform.position + new Vector3(60, 0), 70);
-            Drag(Held(box), Stall(ObjectTypeEnum.YouGuo));
-            Frames(600);
-            Drag(Held(Stall(ObjectTypeEnum.YouGuo)), plate);
-            var piece = Find(plate, "ContainerParent0").transform.GetChild(0).gameObject;
-            Drag(Stall(ObjectTypeEnum.TiaoLiao_LaJiao), piece);
-            Drag(Stall(ObjectTypeEnum.TiaoLiao_ZiRan), piece);
-            Drag(piece, Stall(ObjectTypeEnum.DaiZiHe));
-            foreach (var slot in Attribute<IAttribute_GameObjects>(Stall(ObjectTypeEnum.ChenLieZhuo), "Attribute_ContainerBoxs").Value)
-            {
-                if (slot.transform.childCount > 0 && slot.transform.GetChild(0).gameObject.activeSelf) return slot.transform.GetChild(0).gameObject;
-            }
-            return null;
-        }
 
         private static List<string> Listen(string _event)
         {
@@ -108,12 +84,12 @@ namespace MelriRo.Tests
             var unpaid = Listen("DefrayFood_UnTask");
             var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
             var task = Tasks(customer)[0];
-            var wrong = Bag(task.taskObjectType == ObjectTypeEnum.JiPai_DaiZi ? ObjectTypeEnum.JiLiu_DaiZi : ObjectTypeEnum.JiPai_DaiZi);
+            var wrong = Cook(task.taskObjectType == ObjectTypeEnum.JiPai_DaiZi ? ObjectTypeEnum.JiLiu_DaiZi : ObjectTypeEnum.JiPai_DaiZi);
             Drag(wrong, customer);
             Assert.False(wrong.activeSelf);
             Assert.False(task.isFinish);
 
-            var bag = Bag(task.taskObjectType);
+            var bag = Cook(task.taskObjectType);
             Drag(bag, customer);
             Assert.Equal(new[] { "DefrayFood", "DefrayFood" }, paid);
             Assert.True(task.isFinish);
@@ -123,7 +99,7 @@ namespace MelriRo.Tests
             Frames(240);
             Assert.False(customer.activeSelf);
 
-            var free = Bag(ObjectTypeEnum.JiPai_DaiZi);
+            var free = Cook(ObjectTypeEnum.JiPai_DaiZi);
             var freeloader = Customer(typeof(Logic_TaskFail_Punish_No), false);
             Drag(free, freeloader);
             Assert.Equal(new[] { "DefrayFood_UnTask" }, unpaid);

@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
 using static MelriRo.Play.Build;
+using static MelriRo.Play.Player;
 
 namespace MelriRo.Tests
 {

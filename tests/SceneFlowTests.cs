@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static MelriRo.Play.Build;
+using static MelriRo.Play.Player;
 
 namespace MelriRo.Tests
 {

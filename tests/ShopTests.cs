@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
 using static MelriRo.Play.Build;
+using static MelriRo.Play.Player;
 
 namespace MelriRo.Tests
 {

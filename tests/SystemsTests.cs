@@ -13,6 +13,7 @@ using UnityEngine.UI;
 using Xunit;
 using static MelriRo.Logic.Attribute.IAttribute_ObjectType;
 using static MelriRo.Play.Build;
+using static MelriRo.Play.Player;
 
 namespace MelriRo.Tests
 {

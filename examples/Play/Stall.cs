@@ -301,29 +301,24 @@ namespace MelriRo.Play
 
         /// <summary>A seasoning shaker (chili or cumin) dragged over a sauced piece.</summary>
         public GameObject TiaoLiao(ObjectTypeEnum _type, int _level)
-        {
-            var go = Obj(_type.ToString(), _type, holder);
-            Attr(go, "Attribute_StockCount", 1f);
-            Attr(go, "Attribute_UseExpense", 0.2f - 0.1f * _level);
-            Input(go);
-            Logic<Logic_SortLayerHigh_SortGroup>(go);
-            Logic<Logic_Container_Object_TiaoLiao>(go);
-            Logic<Logic_Interaction_Object_TiaoLiao>(go, "effect_TiaoLiaoPool", AnimatedPool<Effect_Object_TiaoLiaoMono>(go, "Effect_TiaoLiao"));
-            Logic<Logic_Content_Object_TiaoLiao>(go, "laJiaoDaiPool", AnimatedPool<Object_LaJiaoDaiMono>(go, "LaJiaoDai"));
-            return Wire(go);
-        }
+            => Seasoning<Logic_Container_Object_TiaoLiao, Logic_Interaction_Object_TiaoLiao, Effect_Object_TiaoLiaoMono, Logic_Content_Object_TiaoLiao, Object_LaJiaoDaiMono>(_type, _level, "laJiaoDaiPool");
 
         /// <summary>A sauce box whose brush is dragged over a sauced cutlet.</summary>
         public GameObject JiangHe(ObjectTypeEnum _type, int _level)
+            => Seasoning<Logic_Container_Object_JiangHe, Logic_Interaction_Object_JiangHe, Effect_Object_JiangShuaMono, Logic_Content_Object_JiangHe, Object_AddJiangHeMono>(_type, _level, "jiangHePool");
+
+        /// <summary>A box of stock dragged over a sauced piece, with its effect and the refill it plays.</summary>
+        private GameObject Seasoning<TContainer, TInteraction, TEffect, TContent, TRefill>(ObjectTypeEnum _type, int _level, string _refillPool)
+            where TContainer : Component where TInteraction : Component where TEffect : MonoBehaviour where TContent : Component where TRefill : MonoBehaviour
         {
             var go = Obj(_type.ToString(), _type, holder);
             Attr(go, "Attribute_StockCount", 1f);
             Attr(go, "Attribute_UseExpense", 0.2f - 0.1f * _level);
             Input(go);
             Logic<Logic_SortLayerHigh_SortGroup>(go);
-            Logic<Logic_Container_Object_JiangHe>(go);
-            Logic<Logic_Interaction_Object_JiangHe>(go, "effect_TiaoLiaoPool", AnimatedPool<Effect_Object_JiangShuaMono>(go, "Effect_JiangShua"));
-            Logic<Logic_Content_Object_JiangHe>(go, "jiangHePool", AnimatedPool<Object_AddJiangHeMono>(go, "AddJiangHe"));
+            Logic<TContainer>(go);
+            Logic<TInteraction>(go, "effect_TiaoLiaoPool", AnimatedPool<TEffect>(go, typeof(TEffect).Name));
+            Logic<TContent>(go, _refillPool, AnimatedPool<TRefill>(go, typeof(TRefill).Name));
             return Wire(go);
         }
 
