@@ -8,6 +8,7 @@ namespace UnityEngine.Playables
 
     public class PlayableAsset : Object
     {
+        /// <summary>Host side: the length in seconds, as the asset file would give it.</summary>
         public double duration = 1;
     }
 
@@ -31,6 +32,7 @@ namespace UnityEngine.Playables
         public PlayableAsset playableAsset { get; private set; }
         private DirectorWrapMode extrapolationMode;
         private bool playing;
+        /// <summary>Host side: how far the asset has played, to look at.</summary>
         public double time;
         public event Action<PlayableDirector> stopped;
         public PlayableGraph playableGraph => new PlayableGraph { director = this };

@@ -205,6 +205,7 @@ namespace UnityEngine
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
         public void SetColor(string _name, Color _color) => colors[_name] = _color;
+        /// <summary>Host side: what a colour was set to, to look at.</summary>
         public Color GetColor(string _name) => colors.TryGetValue(_name, out var color) ? color : Color.white;
         public void SetTexture(string _name, Texture2D _texture) => textures[_name] = _texture;
     }
