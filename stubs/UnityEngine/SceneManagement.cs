@@ -78,20 +78,15 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static void LoadScene(string _sceneName, LoadSceneMode _mode = LoadSceneMode.Single)
+        /// <summary>Loads additively, the only way the game loads.</summary>
+        public static void LoadScene(string _sceneName, LoadSceneMode _mode)
         {
             if (!builders.TryGetValue(_sceneName, out var build)) throw new ArgumentException($"Scene '{_sceneName}' couldn't be loaded: it is not registered.");
-            var previous = scenes.ToArray();
             var scene = new Scene { data = new SceneData { name = _sceneName } };
             scenes.Add(scene);
             loading = scene;
             try { build(); }
             finally { loading = null; }
-            if (_mode == LoadSceneMode.Single)
-            {
-                active = scene;
-                foreach (var old in previous) UnloadSceneAsync(old.name);
-            }
         }
 
         public static AsyncOperation UnloadSceneAsync(string _sceneName)
