@@ -68,6 +68,8 @@ namespace UnityEngine
                     break;
                 case Coroutine other when !other.done:
                     return;
+                case SceneManagement.AsyncOperation operation when !operation.isDone:
+                    return;
             }
             while (!done)
             {
@@ -153,6 +155,7 @@ namespace UnityEngine
         {
             Time.Advance(_deltaTime);
             Input.BeginFrame();
+            SceneManagement.SceneManager.CompleteLoads();
             behaviours.RemoveAll(behaviour => behaviour.IsDestroyed);
             var live = behaviours.ToArray();
             fixedTime += Time.deltaTime;

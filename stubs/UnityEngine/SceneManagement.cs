@@ -36,9 +36,14 @@ namespace UnityEngine.SceneManagement
         public bool loaded = true;
     }
 
-    public class AsyncOperation : YieldInstruction { }
+    /// <summary>A load or unload; a coroutine that yields it resumes once it is done.</summary>
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Action complete;
+        public bool isDone { get; internal set; }
+    }
 
-    /// <summary>Loads at once: the objects a scene name builds are made in the call.</summary>
+    /// <summary>A load is done at the next frame: the objects a scene name builds are made then, not in the call.</summary>
     public static class SceneManager
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -46,6 +51,7 @@ namespace UnityEngine.SceneManagement
         private static readonly List<Scene> scenes = new List<Scene> { new Scene { data = new SceneData { name = "Untitled" } } };
         private static Scene active = scenes[0];
         private static Scene? loading;
+        private static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         internal static readonly Scene dontDestroyOnLoadScene = new Scene { data = new SceneData { name = "DontDestroyOnLoad" } };
 
         internal static void Reset()
@@ -55,6 +61,7 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parent == null) go.DestroyNow();
             }
             objects.Clear();
+            pending.Clear();
             scenes.RemoveRange(1, scenes.Count - 1);
             active = scenes[0];
         }
@@ -78,15 +85,34 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        /// <summary>Loads additively, the only way the game loads.</summary>
-        public static void LoadScene(string _sceneName, LoadSceneMode _mode)
+        /// <summary>Loads additively, the only way the game loads; the scene is not loaded until the operation is done.</summary>
+        public static AsyncOperation LoadSceneAsync(string _sceneName, LoadSceneMode _mode)
         {
             if (!builders.TryGetValue(_sceneName, out var build)) throw new ArgumentException($"Scene '{_sceneName}' couldn't be loaded: it is not registered.");
-            var scene = new Scene { data = new SceneData { name = _sceneName } };
+            var scene = new Scene { data = new SceneData { name = _sceneName, loaded = false } };
             scenes.Add(scene);
-            loading = scene;
-            try { build(); }
-            finally { loading = null; }
+            var operation = new AsyncOperation();
+            operation.complete = () =>
+            {
+                loading = scene;
+                try { build(); }
+                finally { loading = null; }
+                scene.data.loaded = true;
+            };
+            pending.Add(operation);
+            return operation;
+        }
+
+        /// <summary>At the start of a frame: builds the scenes whose loads were asked for before it.</summary>
+        internal static void CompleteLoads()
+        {
+            var done = pending.ToArray();
+            pending.Clear();
+            foreach (var operation in done)
+            {
+                operation.complete();
+                operation.isDone = true;
+            }
         }
 
         public static AsyncOperation UnloadSceneAsync(string _sceneName)
@@ -97,7 +123,7 @@ namespace UnityEngine.SceneManagement
             scene.data.loaded = false;
             scenes.Remove(scene);
             if (active == scene && scenes.Count > 0) active = scenes[0];
-            return new AsyncOperation();
+            return new AsyncOperation { isDone = true };
         }
     }
 }

@@ -77,7 +77,7 @@ namespace MelriRo.Common.SceneModule
 
         private IEnumerator LoadSceneObjects(string _sceneName, Action _onLoaded, Action _onCreated, Action _onActived)
         {
-            SceneManager.LoadScene(_sceneName, LoadSceneMode.Additive);
+            yield return SceneManager.LoadSceneAsync(_sceneName, LoadSceneMode.Additive);
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(_sceneName));
             _onLoaded?.Invoke();
             SceneCom sceneCom = sceneComs.Find(item => item.sceneName == _sceneName);
