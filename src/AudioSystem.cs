@@ -24,11 +24,12 @@ public class AudioSystem : MonoBehaviour
         {
             // Child volumes already include the old master volume, so dividing by it recovers each
             // sound's own level. Example: a child at 0.4 under a master of 0.8 is at 0.5, so a new
-            // master of 0.6 sets it to 0.3.
+            // master of 0.6 sets it to 0.3. Under a master of 0 no level is left, so each child comes
+            // back at the new master volume.
             for (int i = 0; i < transform.childCount; i++)
             {
                 AudioSource audioSource = transform.GetChild(i).GetComponent<AudioSource>();
-                float audioSChange = audioSource.volume / _audioVolume;
+                float audioSChange = _audioVolume == 0 ? 1 : audioSource.volume / _audioVolume;
                 audioSource.volume = audioSChange * value;
             }
             _audioVolume = value;
@@ -42,8 +43,8 @@ public class AudioSystem : MonoBehaviour
         set 
         {
             // Same rescaling for the music source: 0.5 under a BGM volume of 0.5 becomes 0.8 when
-            // the BGM volume is set to 0.8.
-            float bgmChange = bgmAudioSource.volume / _bgmVolume;
+            // the BGM volume is set to 0.8, and from a BGM volume of 0 it comes back at the new one.
+            float bgmChange = _bgmVolume == 0 ? 1 : bgmAudioSource.volume / _bgmVolume;
             bgmAudioSource.volume = bgmChange * value;
             _bgmVolume = value;
         }

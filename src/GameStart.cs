@@ -3,7 +3,7 @@ using MelriRo.Logic.Save;
 using UnityEngine;
 
 /// <summary>
-/// 启动：创建常驻系统，应用保存的音量，读取菜单场景
+/// 启动：创建常驻系统，应用保存的音量，播放音乐，读取菜单场景
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class GameStart : MonoBehaviour
     /// SceneSystem、SaveInfoSystem、AudioSystem、ObjectPoolSystem
     /// </summary>
     [SerializeField] private GameObject[] systemPrefabs;
+    [SerializeField] private AudioClip bgmAudioClip;
 
     private void Awake()
     {
@@ -20,6 +21,7 @@ public class GameStart : MonoBehaviour
         }
         AudioSystem.single.BGMVolume = SaveInfoSystem.Instance.SaveInfo_SystemSetting.bgmVolume;
         AudioSystem.single.AudioVolume = SaveInfoSystem.Instance.SaveInfo_SystemSetting.audioVolume;
+        AudioSystem.PlayBGM(bgmAudioClip);
         SceneSystem.Instance.LoadScene("Menu", null, null, null, null, null, null);
     }
 }

@@ -105,6 +105,10 @@ namespace MelriRo.Tests
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             Assert.Equal(0.5f, AudioSystem.single.BGMVolume);
             Assert.Equal(0.5f, AudioSystem.single.AudioVolume);
+            var music = AudioSystem.single.GetComponent<AudioSource>();
+            Frames(60);
+            Assert.True(music.isPlaying);
+            Assert.Equal(("BGM", 0.5f), (music.clip.name, music.volume));
 
             Scenes.menuUI.MouseClick_UpdateButton();
             Frames(30);

@@ -145,8 +145,12 @@ namespace MelriRo.Tests
             Assert.InRange(bgmSource.volume, 0.01f, 0.79f);
             Frames(50);
             Assert.Equal(0.8f, bgmSource.volume, 3);
+            system.BGMVolume = 0;
             system.BGMVolume = 0.4f;
             Assert.Equal(0.4f, bgmSource.volume, 3);
+            system.AudioVolume = 0;
+            system.AudioVolume = 0.6f;
+            Assert.Equal(0.6f, second.volume, 3);
             AudioSystem.BGMFadeOut(1);
             Frames(60);
             Assert.Equal(0f, bgmSource.volume, 3);

@@ -57,7 +57,7 @@ namespace MelriRo.Play
             objectPoolSystem.AddComponent<ObjectPoolSystem>();
             objectPoolSystem.AddComponent<DontDestroyOnLoadCom>();
             var start = Make("GameStart", null, false);
-            var gameStart = Add<GameStart>(start, "systemPrefabs", new[] { sceneSystem, saveInfoSystem, audioSystem, objectPoolSystem });
+            var gameStart = Add<GameStart>(start, "systemPrefabs", new[] { sceneSystem, saveInfoSystem, audioSystem, objectPoolSystem }, "bgmAudioClip", Clip("BGM"));
             start.SetActive(true);
             return gameStart;
         }
