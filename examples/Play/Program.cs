@@ -84,12 +84,13 @@ namespace MelriRo.Play
             return null;
         }
 
-        /// <summary>Runs _seconds of frames, then prints the loaded scenes and every text they show.</summary>
+        /// <summary>Runs _seconds of frames, then prints the loaded scenes, the music and every text they show.</summary>
         private static void Show(float _seconds)
         {
             Engine.Run(_seconds);
             var active = SceneManager.GetActiveScene();
-            Console.WriteLine($"== {active.name} ({SceneManager.sceneCount} scenes loaded)");
+            var music = AudioSystem.single.GetComponent<AudioSource>();
+            Console.WriteLine($"== {active.name} ({SceneManager.sceneCount} scenes loaded, music {music.clip?.name} {(music.isPlaying ? "playing" : "stopped")} at {music.volume})");
             foreach (var root in active.GetRootGameObjects()) PrintTexts(root.transform);
         }
 
