@@ -243,5 +243,28 @@ namespace MelriRo.Tests
             Frames();
             Assert.False(bubble.activeSelf);
         }
+
+        [Fact]
+        public void Job34_ACutPiecesBarShowsItsProgressAndACustomersPatienceBarDrainsAndRecolours()
+        {
+            StartQuietDay();
+            var board = Stall(ObjectTypeEnum.CaiBan);
+            Tap(board);
+            Reach(Find(board, "ContainerParent").transform.GetChild(0).gameObject, "Finish");
+            Tap(Stall(ObjectTypeEnum.DaoZi));
+            Tap(Stall(ObjectTypeEnum.DaoZi));
+            var bar = Find(Held(board), "ProgressBar");
+            Assert.True(bar.activeSelf);
+            Assert.Equal(0.5f, Find(bar, "Fill").transform.localScale.x);
+
+            var customer = Customer(typeof(Logic_TaskFail_Punish_No), true);
+            Attribute<IAttribute_Float>(customer, "Attribute_TaskFailTimer").Value = 0.75f * Attribute<IAttribute_Float>(customer, "Attribute_TaskFailTime").Value;
+            Frames();
+            var patience = Find(customer, "ProgressSlider");
+            Assert.InRange(patience.GetComponent<UnityEngine.UI.Slider>().value, 0.24f, 0.25f);
+            var colour = Find(patience, "Fill").GetComponent<UnityEngine.UI.Image>().color;
+            Assert.InRange(colour.r, 0.75f, 0.76f);
+            Assert.InRange(colour.g, 0.24f, 0.25f);
+        }
     }
 }

@@ -66,6 +66,12 @@ namespace MelriRo.Tests
             Assert.False(Find(Dialog, "UnBuyButton").activeSelf);
             Scenes.buyDialog.MouseClick_ExitButton();
 
+            Tap(Marker("YouGuo2"));
+            Scenes.buyDialog.MouseClick_BuyButton();
+            Frames();
+            Assert.Equal(50, SaveInfoSystem.Instance.SaveInfo_Money.moeny);
+            Assert.Equal(0, SaveInfoSystem.Instance.SaveInfo_ObjectLevel.youGuo2Level);
+
             Scenes.updateUI.MouseClick_ExitButton();
             Frames(30);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);

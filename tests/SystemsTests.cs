@@ -77,11 +77,8 @@ namespace MelriRo.Tests
             prefab.AddComponent<ObjectRecycleCom>();
             var timed = Make("Effect", prefabs);
             Add<ObjectRecycle_TimeCom>(timed, "waitTime", 1f, "timeInfluenceFlags", TimeScaleCom.TimeInfluenceFlags.System);
-            var triggered = Make("Bag", prefabs);
-            Add<ObjectRecycle_TriggerTimeCom>(triggered, "waitTime", 0.5f);
             var pool = Add<ObjectPoolManager>(Make("CoinPool"), "prefab", prefab);
             var timedPool = Add<ObjectPoolManager>(Make("EffectPool"), "prefab", timed);
-            var triggeredPool = Add<ObjectPoolManager>(Make("BagPool"), "prefab", triggered);
 
             var coin = pool.GetFreeObject;
             Assert.False(coin.activeSelf);
@@ -100,18 +97,21 @@ namespace MelriRo.Tests
             Frames(12);
             Assert.False(effect.activeSelf);
 
-            var bag = triggeredPool.GetFreeObject;
-            bag.SetActive(true);
-            Frames(60);
-            Assert.True(bag.activeSelf);
-            bag.GetComponent<IObjectRecycleCom>().Recycle();
-            Frames(35);
-            Assert.False(bag.activeSelf);
-
             var loose = UnityEngine.Object.Instantiate(prefab);
             loose.GetComponent<IObjectRecycleCom>().Recycle();
             Frames();
             Assert.True(loose == null);
+
+            StartDay();
+            var sprinkles = Find(Stall(ObjectTypeEnum.TiaoLiao_LaJiao), "Effect_Object_TiaoLiaoMonoPool").GetComponent<ObjectPoolManager>();
+            var sprinkle = sprinkles.GetFreeObject;
+            sprinkle.SetActive(true);
+            Reach(sprinkle, "Finish");
+            Frames(10);
+            Assert.True(sprinkle.activeSelf);
+            Frames(10);
+            Assert.False(sprinkle.activeSelf);
+            Assert.Same(sprinkle, sprinkles.GetFreeObject);
         }
 
         [Fact]

@@ -205,7 +205,7 @@ namespace MelriRo.Play
             Place(manager, root, "jiPaiGe", "JiPaiGe", stall.Markers<Object.JiPaiGe.Logic_Interaction_Object_JiPaiGe_Update>("JiPaiGe", 0, 1));
             for (int index = 0; index < 2; index++)
             {
-                var youGuo = stall.Markers<Object.YouGuo.Logic_Interaction_Object_YouGuo_Update>("YouGuo", index - 1, 1, "Attribute_YouGuoIndex", index);
+                var youGuo = stall.Markers<Object.YouGuo.Logic_Interaction_Object_YouGuo_Update>("YouGuo", -index, 1, "Attribute_YouGuoIndex", index);
                 Place(manager, root, "youGuo" + (index + 1), "YouGuo" + (index + 1), youGuo);
             }
             foreach (var type in new[] { ObjectTypeEnum.RouHe_JiPai, ObjectTypeEnum.RouHe_JiLiu })

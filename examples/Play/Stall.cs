@@ -20,6 +20,7 @@ using MelriRo.Object.YouGuo;
 using MelriRo.Object.ZhuoMian;
 using MelriRo.Common.AnimationModule;
 using MelriRo.Common.Renderers;
+using MelriRo.Common.SpriteProgress;
 using MelriRo.Common.Timeline;
 using Spine.Unity;
 using UnityEngine;
@@ -70,11 +71,12 @@ namespace MelriRo.Play
             return Pool(_name + "Pool", pools, effect);
         }
 
-        /// <summary>An effect played by its Animator that recycles itself at its "Finish" event.</summary>
-        private ObjectPoolManager AnimatedPool<T>(GameObject _obj, string _name) where T : MonoBehaviour
+        /// <summary>An effect played by its Animator that recycles itself at its "Finish" event, or _lingerSeconds after it.</summary>
+        private ObjectPoolManager AnimatedPool<T>(GameObject _obj, string _name, float _lingerSeconds = 0) where T : MonoBehaviour
         {
             var effect = Make(_name, holder);
-            effect.AddComponent<ObjectRecycleCom>();
+            if (_lingerSeconds > 0) Add<ObjectRecycle_TriggerTimeCom>(effect, "waitTime", _lingerSeconds);
+            else effect.AddComponent<ObjectRecycleCom>();
             effect.AddComponent<Animator>();
             effect.AddComponent<AnimationEventCom>();
             Add<T>(effect);
@@ -87,6 +89,25 @@ namespace MelriRo.Play
         {
             Logic<Logic_InputDetection>(_obj);
             Logic<Logic_RendererOutline>(_obj);
+        }
+
+        /// <summary>A piece's progress, and the bar above it that shows it while it is between 0 and 1.</summary>
+        private static Component Progress(GameObject _item)
+        {
+            var progress = Attr(_item, "Attribute_InteractionProgress", 0f);
+            var bar = Make("ProgressBar", _item, false);
+            bar.transform.localPosition = new Vector3(0, 60);
+            var fill = Make("Fill", bar);
+            fill.AddComponent<SpriteRenderer>();
+            Logic<Logic_SpriteProgress>(_item, "attribute_ProgressMono", progress, "progressBar_SpriteCom", Add<ProgressBar_SrpiteCom>(bar, "fillTransform", fill.transform));
+            return progress;
+        }
+
+        /// <summary>A tint that follows _progress on _renderer, in an object of its own that the piece switches.</summary>
+        private static void Tint(GameObject _item, string _name, Component _progress, Renderer_OutlineCom _renderer, Color _from, Color _to)
+        {
+            Add<Logic_RendererOutline_ChangeColor>(Make(_name, _item.transform.Find("Logic").gameObject, false), "renderer_OutlineCom", _renderer,
+                "attribute_ProgressMono", _progress, "spriteGradient", Shades(_from, _to));
         }
 
         /// <summary>Each item prefab once, built on first use.</summary>
@@ -109,9 +130,10 @@ namespace MelriRo.Play
                     break;
                 case ObjectTypeEnum.JiRouToJiPai:
                 case ObjectTypeEnum.JiRouToJiLiu:
-                    Attr(item, "Attribute_InteractionProgress", 0f);
+                    var cut = Progress(item);
                     Add<Logic_ObjectActive_Object_JiRouToJiLiuOrJiPai>(item);
                     Logic<Logic_RendererOutline>(item);
+                    Logic<Logic_RendererChangeTexs>(item, "attribute_ProgressMono", cut);
                     Logic<Logic_Interaction_Object_JiRouToJiLiu>(item);
                     break;
                 case ObjectTypeEnum.JiPai:
@@ -123,7 +145,7 @@ namespace MelriRo.Play
                     break;
                 case ObjectTypeEnum.JiPaiToGuoFen:
                 case ObjectTypeEnum.JiLiuToGuoFen:
-                    Attr(item, "Attribute_InteractionProgress", 0f);
+                    Progress(item);
                     Add<Logic_ObjectActive_Object_JiLiuOrJiPaiToGuoFen>(item);
                     Input(item);
                     Logic<Logic_SortLayerHigh_SortGroup>(item);
@@ -139,17 +161,24 @@ namespace MelriRo.Play
                     break;
                 case ObjectTypeEnum.JiPai_Zha:
                 case ObjectTypeEnum.JiLiu_Zha:
-                    Attr(item, "Attribute_InteractionProgress", 0f);
+                    var fried = Progress(item);
                     Input(item);
                     var outSide = Make("Body_OutSide", item, false);
-                    var outSideOutline = Logic<Logic_RendererOutline>(item, "render_OutlineCom", Add<Renderer_OutlineCom>(outSide, "rendererCom", outSide.AddComponent<SpriteRenderer>()));
+                    var outSideRenderer = Add<Renderer_OutlineCom>(outSide, "rendererCom", outSide.AddComponent<SpriteRenderer>());
+                    var outSideOutline = Logic<Logic_RendererOutline>(item, "render_OutlineCom", outSideRenderer);
+                    var bodyRenderer = Find(item, "Body").GetComponent<Renderer_OutlineCom>();
+                    Color raw = new Color(1, 0.9f, 0.7f), golden = new Color(1, 0.7f, 0.3f), burnt = new Color(0.4f, 0.25f, 0.1f);
+                    Tint(item, "Logic_SpriteRenderer_ChangeColor_Zha", fried, bodyRenderer, raw, golden);
+                    Tint(item, "Logic_SpriteRenderer_ChangeColor_ZhaOutSide", fried, outSideRenderer, raw, golden);
+                    Tint(item, "Logic_SpriteRenderer_ChangeColor_Zha_Perfect", fried, bodyRenderer, golden, burnt);
+                    Tint(item, "Logic_SpriteRenderer_ChangeColor_Zha_PerfectOutSide", fried, outSideRenderer, golden, burnt);
                     Logic<Logic_SortLayerHigh_SortGroup>(item);
                     Logic<Logic_Interaction_Object_JiLiuOrJiPai_Zha>(item, "logic_RendererOutlineOutSideMono", outSideOutline);
                     Add<Logic_ObjectActive_Object_JiPaiOrJiLiu_Zha>(item, "objectType", type, "logic_RendererOutlineOutSideMono", outSideOutline);
                     break;
                 case ObjectTypeEnum.JiPai_ShuaJiang:
                 case ObjectTypeEnum.JiLiu_ShuaJiang:
-                    Attr(item, "Attribute_InteractionProgress", 0f);
+                    Progress(item);
                     Attr(item, "Attribute_ObjectTypeHashSet_ShuaJiang", typeof(HashSet<ObjectTypeEnum>));
                     Input(item);
                     var take = Make("Take", item, false);
@@ -317,7 +346,7 @@ namespace MelriRo.Play
             Input(go);
             Logic<Logic_SortLayerHigh_SortGroup>(go);
             Logic<TContainer>(go);
-            Logic<TInteraction>(go, "effect_TiaoLiaoPool", AnimatedPool<TEffect>(go, typeof(TEffect).Name));
+            Logic<TInteraction>(go, "effect_TiaoLiaoPool", AnimatedPool<TEffect>(go, typeof(TEffect).Name, 0.3f));
             Logic<TContent>(go, _refillPool, AnimatedPool<TRefill>(go, typeof(TRefill).Name));
             return Wire(go);
         }

@@ -48,6 +48,7 @@ namespace MelriRo.Play
         private static void Walker(GameObject _obj, params string[] _timelines)
         {
             Stall.Timeline(_obj, _timelines);
+            Add<Renderer_SortOrderCom>(_obj.transform.Find("Body").gameObject, "sortOrderAxis", new Vector3(0, -1, 0));
             Add<Logic_LookAt>(_obj);
             Add<Logic_Move>(_obj, "moveSpeedRange", new Vector2(600, 600), "arriveDistance", 1f, "positionXRange", new Vector2(-700, 700),
                 "positionYRange", new Vector2(150, 300), "positionZRange", new Vector2(-100, -50), "scaleRange", new Vector2(1, 1));
@@ -65,6 +66,9 @@ namespace MelriRo.Play
             var ui = Make("Ui", go, false);
             var dialog = Make("TaskDialog", ui).AddComponent<Image>();
             dialog.raycastTarget = false;
+            var patience = Make("ProgressSlider", dialog.gameObject).AddComponent<Slider>();
+            var patienceFill = Make("Fill", patience.gameObject).AddComponent<Image>();
+            patienceFill.raycastTarget = false;
             var row = Make("TaskInfo", _prefabs);
             var rowImage = Make("Image", row).AddComponent<Image>();
             rowImage.raycastTarget = false;
@@ -79,6 +83,7 @@ namespace MelriRo.Play
             Logic<Logic_RendererOutline_Spine>(go);
             Logic<Logic_TaskUIRendererOutline>(go, "taskDialogMainImageCom", dialog);
             Logic<Logic_RandomMove>(go, "waitTimeRange", new Vector2(20, 40));
+            Logic<Logic_TaskProgress>(go, "progressSliderCom", patience, "progressFillImageCom", patienceFill, "sliderGradient", Shades(Color.red, Color.green));
             Logic<Logic_Interaction_Role>(go);
             var punishment = Make(_punishment.Name, go.transform.Find("Logic").gameObject).AddComponent(_punishment);
             if (_punishment == typeof(Logic_TaskFail_Punish_Role_GuangMou)) Set(punishment, "sheBangPool", Pool("SheBangPool", go, _sheBang));
