@@ -40,7 +40,7 @@ namespace UnityEngine.SceneManagement
     public class AsyncOperation : YieldInstruction
     {
         internal Action complete;
-        public bool isDone { get; internal set; }
+        internal bool isDone;
     }
 
     /// <summary>A load is done at the next frame: the objects a scene name builds are made then, not in the call.</summary>
