@@ -177,6 +177,12 @@ public class AudioSystem : MonoBehaviour
         {
             return;
         }
+        // A running fade is stopped, so it does not overwrite the new music's volume.
+        if (single.bgmCoroutine != null)
+        {
+            single.StopCoroutine(single.bgmCoroutine);
+            single.bgmCoroutine = null;
+        }
         single.bgmAudioSource.clip = _clip;
         single.bgmAudioSource.Play();
         single.bgmAudioSource.volume = _volume * single.BGMVolume;
@@ -210,7 +216,8 @@ public class AudioSystem : MonoBehaviour
         float progress;
         do
         {
-            timer += Time.fixedDeltaTime; //固定间隔样本小 渐入精准样本多
+            // Real time since the last frame, so the fade lasts _time at any frame rate.
+            timer += Time.unscaledDeltaTime;
             progress = Mathf.InverseLerp(0, _time, timer); //进度
             float bgmVolume = Mathf.Lerp(0, maxVolume, progress); //差值
             bgmAudioSource.volume = bgmVolume;
@@ -237,7 +244,8 @@ public class AudioSystem : MonoBehaviour
         float progress;
         do
         {
-            timer += Time.fixedDeltaTime; //固定间隔样本小 渐入精准样本多
+            // Real time since the last frame, so the fade lasts _time at any frame rate.
+            timer += Time.unscaledDeltaTime;
             progress = Mathf.InverseLerp(0, _time, timer); //进度
             float bgmVolume = Mathf.Lerp(maxVolume, 0, progress); //差值
             bgmAudioSource.volume = bgmVolume;
@@ -253,8 +261,9 @@ public class AudioSystem : MonoBehaviour
     /// <returns></returns>
     private IEnumerator ListenAudioPlayTime(AudioSource _audioSource, float _endTime) 
     {
-        // Checked once per frame, so the stop lands up to a frame after _endTime.
-        while (_audioSource.time <= _endTime)
+        // Checked once per frame, so the stop lands up to a frame after _endTime. A clip that ends
+        // first ends the wait, so the source's next sound is not stopped.
+        while (_audioSource.isPlaying && _audioSource.time <= _endTime)
         {
             yield return null;
         }

@@ -98,6 +98,10 @@ public class TimeScaleCom : MonoBehaviour
     }
     private Coroutine catonCoroutine;
     /// <summary>
+    /// The flags from before the running freeze; null while no freeze runs.
+    /// </summary>
+    private TimeInfluenceFlags? catonTimeInfluence;
+    /// <summary>
     /// 卡顿
     /// </summary>
     /// <param name="_time"></param>
@@ -107,6 +111,9 @@ public class TimeScaleCom : MonoBehaviour
         if (catonCoroutine != null) 
         {
             StopCoroutine(catonCoroutine);
+            // A freeze stopped early gives back the flags it replaced.
+            timeInfluence = catonTimeInfluence ?? timeInfluence;
+            catonTimeInfluence = null;
         }
         catonCoroutine = StartCoroutine(CatonByCoroutine());
         IEnumerator CatonByCoroutine() 
@@ -132,10 +139,14 @@ public class TimeScaleCom : MonoBehaviour
         if (catonCoroutine != null) 
         {
             StopCoroutine(catonCoroutine);
+            // A freeze stopped early gives back the flags it replaced.
+            timeInfluence = catonTimeInfluence ?? timeInfluence;
+            catonTimeInfluence = null;
         }
         catonCoroutine = StartCoroutine(CatonByCoroutine());
         IEnumerator CatonByCoroutine()
         {
+            catonTimeInfluence = timeInfluence;
             timeInfluence = TimeInfluenceFlags.System | TimeInfluenceFlags.Local;
             localTimeScale = 0;
             // Advanced by the system scale only, so the freeze length ignores Global and the
@@ -148,8 +159,9 @@ public class TimeScaleCom : MonoBehaviour
             }
             localTimeScale = 1;
             catonCoroutine = null;
-            // All three flags are restored, whatever was set before the freeze.
-            timeInfluence = TimeInfluenceFlags.System | TimeInfluenceFlags.Global | TimeInfluenceFlags.Local;
+            // The flags set before the freeze are restored.
+            timeInfluence = catonTimeInfluence.Value;
+            catonTimeInfluence = null;
         }
     }
 

@@ -204,6 +204,10 @@ namespace MelriRo.Tests
             Tap(Find(customer, "Collider"));
             Assert.True(move.enabled);
             Assert.Equal(150f, Get<Vector3>(move, "targetPosition").y);
+            var here = Get<Transform>(move, "mainTransform").position;
+            move.MoveToWards(here, () => move.MoveToWards(here + new Vector3(500, 0)));
+            Frames(3);
+            Assert.True(move.enabled);
 
             var critter = RolePool("SheBangPool").GetFreeObject;
             critter.SetActive(true);

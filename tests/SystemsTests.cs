@@ -154,6 +154,17 @@ namespace MelriRo.Tests
             AudioSystem.BGMFadeOut(1);
             Frames(60);
             Assert.Equal(0f, bgmSource.volume, 3);
+            AudioSystem.BGMFadeOut(1);
+            Frames(10);
+            AudioSystem.PlayBGM(clip);
+            Frames(60);
+            Assert.Equal(0.4f, bgmSource.volume, 3);
+
+            var part = AudioSystem.PlayAudio(clip, 0.5f, 1f);
+            Frames(40);
+            Assert.Same(part, AudioSystem.PlayAudio(bgm));
+            Frames(90);
+            Assert.True(part.isPlaying);
         }
 
         [Fact]
@@ -183,8 +194,15 @@ namespace MelriRo.Tests
                 Frames();
                 Assert.True(timeScaleCom.TimeScale < 0.01f);
                 Frames(70);
+                Assert.Equal(1f, timeScaleCom.TimeScale);
+                Assert.Equal(1f, skeleton.timeScale, 3);
+
+                timeScaleCom.AddTimeInfluenceFlags(TimeScaleCom.TimeInfluenceFlags.Global);
+                timeScaleCom.Caton(1);
+                Frames(10);
+                timeScaleCom.Caton(0.2f, 0.5f);
+                Frames(30);
                 Assert.Equal(0.5f, timeScaleCom.TimeScale);
-                Assert.Equal(1f, skeleton.timeScale * 2, 3);
             }
             finally
             {

@@ -66,14 +66,14 @@ namespace MelriRo.Logic.Logic
             //到达柜子附近变为个空闲
             if ((newPosition - targetPosition).sqrMagnitude <= arriveDistance)
             {
-                moveFinishCallBack?.Invoke();
                 this.enabled = false;
-                // Idle is played only if Move is still playing, so an animation the callback
-                // started is kept.
+                // Idle is played only if Move is still playing, and before the callback, so a move
+                // or an animation the callback starts is kept.
                 if (timelineCom.IsName("Move"))
                 {
                     timelineCom.Play("Idle");
                 }
+                moveFinishCallBack?.Invoke();
             }
         }
 

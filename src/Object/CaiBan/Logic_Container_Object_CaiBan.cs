@@ -69,9 +69,10 @@ namespace MelriRo.Object.CaiBan
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
 
-            // While the meat's show animation plays, the board is WaitContainer and still reports
-            // the previous object as empty or gone.
+            // While the meat's show animation plays, the board is WaitContainer and holds no object,
+            // so the recycled one is not recycled again.
             attribute_ContainerTypeMono.ContainerType = Attribute_ContainerType.ContainerTypeEnum.WaitContainer;
+            attribute_Container.Value = null;
             attribute_ContainerProgress.Value = 0;
             //生成一个 即将变化 的物体
             GameObject newJiRouObj = jiRouPool.GetFreeObject;

@@ -86,7 +86,8 @@ namespace MelriRo.Object.ChenLieZhuo
         /// </summary>
         public void BePunish()
         {
-            // Restarts the shared timer that DropContainer counts up from.
+            // Each drop counts its own time in DropContainer, so this reset no longer restarts a
+            // drop that is still falling.
             timer = 0;
             // Register before playing so the "Audio" and "Finish" events of this playback reach
             // the handler.
@@ -155,6 +156,7 @@ namespace MelriRo.Object.ChenLieZhuo
         private IEnumerator DropContainer(Transform _dropContainerBox, Vector3 _dropDefaultPosition, int _index)
         {
             dropingContainerBoxIndexs.Add(_index);
+            float timer = 0;
 
             // Runs about one second of frame time. The curve is sampled for time 0 to just past 1,
             // giving the local Y. X stays at the rest value and Z is forced to 0.

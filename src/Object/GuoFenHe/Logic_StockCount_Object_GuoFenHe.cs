@@ -28,7 +28,7 @@ namespace MelriRo.Object.GuoFenHe
         #endregion
 
         private IAttribute_Float attribute_StockCount;
-        private float beforeStockCount;
+        private float beforeStockCount = float.NaN;
 
         private void Awake()
         {
@@ -37,8 +37,8 @@ namespace MelriRo.Object.GuoFenHe
 
         private void Update()
         {
-            // Exact float comparison skips work only while stock is unchanged; it starts at 0, so
-            // an initial stock of 0 never updates the marker until the value changes.
+            // Exact float comparison skips work only while stock is unchanged; it starts at NaN,
+            // which equals no value, so the first frame places the marker for any stock.
             if (beforeStockCount == attribute_StockCount.Value)
             {
                 return;

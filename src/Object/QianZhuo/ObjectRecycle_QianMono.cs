@@ -34,9 +34,9 @@ namespace MelriRo.Object.QianZhuo
         }
 
         /// <summary>
-        /// Re-enables Update so the fly-out runs. The start point is captured before reparenting,
-        /// so the flight begins where the coin was touched. Each call adds 1 to the score and plays
-        /// the take sound.
+        /// Re-enables LateUpdate so the fly-out runs. The start point is captured before
+        /// reparenting, so the flight begins where the coin was touched. Each call adds 1 to the
+        /// score and plays the take sound.
         /// </summary>
         public void Recycle()
         {
@@ -44,13 +44,17 @@ namespace MelriRo.Object.QianZhuo
             timer = 0f;
             startPosition = transform.position;
             // Passing worldPositionStays false keeps the local values under the pool. This does
-            // not visibly move the coin, because Update sets the world position each frame.
+            // not visibly move the coin, because LateUpdate sets the world position each frame.
             transform.SetParent(Parent.transform, worldPositionStays: false);
             ScoreManager.Instance.AddScore(1);
             AudioSystem.PlayAudio(takeAudioClip, 0.5f);
         }
 
-        private void Update()
+        /// <summary>
+        /// Runs after the pop-out's Update, so a coin collected while it pops out follows the
+        /// flight.
+        /// </summary>
+        private void LateUpdate()
         {
             timer += Time.deltaTime;
             // Progress is raw elapsed seconds, so the flight lasts 1 s.

@@ -35,9 +35,13 @@ namespace MelriRo.Object.Role
             {
                 return;
             }
+            // The old task's handler is removed, so a row reused for a new task follows only that
+            // task.
+            if (taskInfo != null)
+            {
+                taskInfo.onFinish -= TaskInfoFinish;
+            }
             taskInfo = _taskInfo;
-            // The old task's handler is not removed, so a row reused for a new task stays
-            // subscribed to earlier ones.
             taskInfo.onFinish += TaskInfoFinish;
 
             // Resets the grey finished tint left from a previous task.
