@@ -57,11 +57,6 @@ namespace MelriRo.Object.ChenLieZhuo
         private ILogic_Interaction logic_Interaction;
 
         /// <summary>
-        /// 时间
-        /// </summary>
-        private float timer;
-
-        /// <summary>
         /// 三个容器的默认位置
         /// </summary>
         private Vector3[] containerDefaultPositions;
@@ -86,9 +81,6 @@ namespace MelriRo.Object.ChenLieZhuo
         /// </summary>
         public void BePunish()
         {
-            // Each drop counts its own time in DropContainer, so this reset no longer restarts a
-            // drop that is still falling.
-            timer = 0;
             // Register before playing so the "Audio" and "Finish" events of this playback reach
             // the handler.
             animationEventCom.RegisterAnimationEvent(AnimationEvent_Drop);
