@@ -11,7 +11,7 @@ namespace MelriRo.Logic.Logic
         [SerializeField]
         private GameObject logicParent;
 
-        private List<ILogicElement> _attributes = new List<ILogicElement>();
+        private List<ILogicElement> _logicElements = new List<ILogicElement>();
 
         private void Awake()
         {
@@ -23,7 +23,7 @@ namespace MelriRo.Logic.Logic
         /// </summary>
         public T GetLogic<T>() where T : class, ILogicElement
         {
-            foreach (var item in _attributes)
+            foreach (var item in _logicElements)
             {
                 if (item is T)
                 {
@@ -35,7 +35,7 @@ namespace MelriRo.Logic.Logic
 
         public T GetLogic<T>(string _logicElementName) where T : class, ILogicElement
         {
-            foreach (var item in _attributes)
+            foreach (var item in _logicElements)
             {
                 var logicElementName = item as ILogicElementName;
                 if (logicElementName != null)
@@ -56,13 +56,13 @@ namespace MelriRo.Logic.Logic
         /// </summary>
         public void RefreshAttribute()
         {
-            _attributes.Clear();
+            _logicElements.Clear();
             for (int i = 0; i < logicParent.transform.childCount; i++)
             {
                 var tempLogicElement = logicParent.transform.GetChild(i).GetComponent<ILogicElement>();
                 if (tempLogicElement != null)
                 {
-                    _attributes.Add(tempLogicElement);
+                    _logicElements.Add(tempLogicElement);
                 }
             }
         }

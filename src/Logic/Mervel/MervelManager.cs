@@ -83,21 +83,21 @@ namespace MelriRo.Logic.Mervel
         /// </summary>
         void Event_Mervel_9_Finish(IEventArgs obj)
         {
-            SaveInfo_Mervel.MervelInfo_Mervel_9 mervelInfo_7 = (SaveInfo_Mervel.MervelInfo_Mervel_9)SaveInfoSystem.Instance.SaveInfo_Mervel.GetMervelInfo(SaveInfo_Mervel.Mervel_真正的主理人);
+            SaveInfo_Mervel.MervelInfo_Mervel_9 mervelInfo_9 = (SaveInfo_Mervel.MervelInfo_Mervel_9)SaveInfoSystem.Instance.SaveInfo_Mervel.GetMervelInfo(SaveInfo_Mervel.Mervel_真正的主理人);
 
-            for (int i = mervelInfo_7.dateFinishs.Length - 1; i > 0; i--)
+            for (int i = mervelInfo_9.dateFinishs.Length - 1; i > 0; i--)
             {
-                mervelInfo_7.dateFinishs[i] = mervelInfo_7.dateFinishs[i - 1];
+                mervelInfo_9.dateFinishs[i] = mervelInfo_9.dateFinishs[i - 1];
             }
 
             // mervel_9_Finish is never set back to true in this class. Once it is false, every
             // later day-end records false for this manager's lifetime.
-            mervelInfo_7.dateFinishs[0] = mervel_9_Finish;
+            mervelInfo_9.dateFinishs[0] = mervel_9_Finish;
 
             // Unlock only when every slot is true, meaning N consecutive good days.
-            for (int i = 0; i < mervelInfo_7.dateFinishs.Length; i++)
+            for (int i = 0; i < mervelInfo_9.dateFinishs.Length; i++)
             {
-                if (!mervelInfo_7.dateFinishs[i])
+                if (!mervelInfo_9.dateFinishs[i])
                 {
                     return;
                 }
@@ -123,18 +123,18 @@ namespace MelriRo.Logic.Mervel
 
         void Event_Mervel_8_Finish(IEventArgs _args)
         {
-            SaveInfo_Mervel.MervelInfo_Mervel_8 mervelInfo_7 = (SaveInfo_Mervel.MervelInfo_Mervel_8)SaveInfoSystem.Instance.SaveInfo_Mervel.GetMervelInfo(SaveInfo_Mervel.Mervel_在我的掌握);
+            SaveInfo_Mervel.MervelInfo_Mervel_8 mervelInfo_8 = (SaveInfo_Mervel.MervelInfo_Mervel_8)SaveInfoSystem.Instance.SaveInfo_Mervel.GetMervelInfo(SaveInfo_Mervel.Mervel_在我的掌握);
 
-            for (int i = mervelInfo_7.dateFinishs.Length - 1; i > 0; i--)
+            for (int i = mervelInfo_8.dateFinishs.Length - 1; i > 0; i--)
             {
-                mervelInfo_7.dateFinishs[i] = mervelInfo_7.dateFinishs[i - 1];
+                mervelInfo_8.dateFinishs[i] = mervelInfo_8.dateFinishs[i - 1];
             }
 
-            mervelInfo_7.dateFinishs[0] = mervel_8_Finish;
+            mervelInfo_8.dateFinishs[0] = mervel_8_Finish;
 
-            for (int i = 0; i < mervelInfo_7.dateFinishs.Length; i++)
+            for (int i = 0; i < mervelInfo_8.dateFinishs.Length; i++)
             {
-                if (!mervelInfo_7.dateFinishs[i])
+                if (!mervelInfo_8.dateFinishs[i])
                 {
                     return;
                 }

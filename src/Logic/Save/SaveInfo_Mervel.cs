@@ -14,7 +14,7 @@ namespace MelriRo.Logic.Save
         public const string Mervel_鸡排哥 = "Mervel_1";
         public const string Mervel_鸡排主理人 = "Mervel_2";
         public const string Mervel_鸡书记 = "Mervel_3";
-        public const string Mervel_全不精通 = "Mervel_4";
+        public const string Mervel_全部精通 = "Mervel_4";
         public const string Mervel_火候到了才够味 = "Mervel_5";
         public const string Mervel_别丢 = "Mervel_6";
         public const string Mervel_熟能生巧 = "Mervel_7";
@@ -66,7 +66,7 @@ namespace MelriRo.Logic.Save
             },
                         new MervelInfo()
             {
-                id = Mervel_全不精通,
+                id = Mervel_全部精通,
                titleName = "全部精通",
                 contentText = "解锁全部升级部件",
                 finishText = "未达成",

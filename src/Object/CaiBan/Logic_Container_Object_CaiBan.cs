@@ -63,8 +63,8 @@ namespace MelriRo.Object.CaiBan
             {
                 // The old object is told interaction ended before it is recycled, so it drops its
                 // link to the board.
-                LogicCom lastCaBanLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
-                lastCaBanLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                LogicCom lastContainerLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
+                lastContainerLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
 
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
@@ -104,8 +104,8 @@ namespace MelriRo.Object.CaiBan
             //卸载前一个
             if (attribute_Container.Value != null)
             {
-                LogicCom lastCaBanLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
-                lastCaBanLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                LogicCom lastContainerLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
+                lastContainerLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
 
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
@@ -134,8 +134,8 @@ namespace MelriRo.Object.CaiBan
             //卸载前一个
             if (attribute_Container.Value != null)
             {
-                LogicCom lastCaBanLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
-                lastCaBanLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                LogicCom lastContainerLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
+                lastContainerLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
 
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
@@ -149,8 +149,8 @@ namespace MelriRo.Object.CaiBan
             newJiPaiObj.SetActive(true);
 
             //获得交互
-            LogicCom newJiRou_LogicCom = newJiPaiObj.GetComponent<LogicCom>();
-            newJiRou_LogicCom.GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            LogicCom newJiPai_LogicCom = newJiPaiObj.GetComponent<LogicCom>();
+            newJiPai_LogicCom.GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_ContainerTypeMono.ContainerType = Attribute_ContainerType.ContainerTypeEnum.JiPai;
             attribute_Container.Value = newJiPaiObj;
@@ -164,8 +164,8 @@ namespace MelriRo.Object.CaiBan
             //卸载前一个
             if (attribute_Container.Value != null)
             {
-                LogicCom lastCaBanLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
-                lastCaBanLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                LogicCom lastContainerLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
+                lastContainerLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
 
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
@@ -196,8 +196,8 @@ namespace MelriRo.Object.CaiBan
             //卸载前一个
             if (attribute_Container.Value != null)
             {
-                LogicCom lastCaBanLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
-                lastCaBanLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                LogicCom lastContainerLogicCom = attribute_Container.Value.GetComponent<LogicCom>();
+                lastContainerLogicCom.GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
 
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
@@ -210,8 +210,8 @@ namespace MelriRo.Object.CaiBan
             newJiLiuObj.SetActive(true);
 
             //获得交互
-            LogicCom newJiRou_LogicCom = newJiLiuObj.GetComponent<LogicCom>();
-            newJiRou_LogicCom.GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            LogicCom newJiLiu_LogicCom = newJiLiuObj.GetComponent<LogicCom>();
+            newJiLiu_LogicCom.GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_ContainerTypeMono.ContainerType = Attribute_ContainerType.ContainerTypeEnum.JiLiu;
             attribute_Container.Value = newJiLiuObj;

@@ -80,17 +80,17 @@ namespace MelriRo.Object.DaoZi
                 animationEventCom.TryRegisterAnimationEvent(Event_AnimationEvent_Interaction);
                 animationEventCom.UnRegisterAnimationEvent(Event_AnimationEvent_UnInteraction);
         
-                var chenLieZhuo =sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(IAttribute_ObjectType.ObjectTypeEnum.CaiBan);  
-                if (chenLieZhuo == null)
+                var caiBan =sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(IAttribute_ObjectType.ObjectTypeEnum.CaiBan);  
+                if (caiBan == null)
                 {
                     return;
                 }
                 // The Debug.LogError only reports; a missing progress attribute still reaches
                 // containerProgress.Value below.
-                var containerProgress = chenLieZhuo.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_ContainerProgress");
+                var containerProgress = caiBan.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_ContainerProgress");
                 if (containerProgress == null)
                 {
-                    Debug.LogError("游戏物体：" + chenLieZhuo.name + "的属性Attribute_ContainerProgress 不存在");
+                    Debug.LogError("游戏物体：" + caiBan.name + "的属性Attribute_ContainerProgress 不存在");
                 }
                 var efObject = effect_InteractionPool.GetFreeObject;
                 // The effect slides along x between -285 and -115 by the curved board progress,
@@ -99,7 +99,7 @@ namespace MelriRo.Object.DaoZi
                 efObject.SetActive(true);
                 // The board is told about the cut after the effect is placed, so the effect
                 // position uses the progress before this cut.
-                chenLieZhuo.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().InteractionIng(mainObject);
+                caiBan.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().InteractionIng(mainObject);
                 
                 AudioSystem.PlayAudio(useAudioClip);
                 
@@ -163,13 +163,13 @@ namespace MelriRo.Object.DaoZi
         public bool CanInteraction(GameObject _obj)
         {
             if (!attribute_CanUse.Value) return false;
-            var chenLieZhuo =sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(IAttribute_ObjectType.ObjectTypeEnum.CaiBan);  
-            if (chenLieZhuo == null)
+            var caiBan =sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(IAttribute_ObjectType.ObjectTypeEnum.CaiBan);  
+            if (caiBan == null)
             {
                 return false;
             }
-            var interationCom = chenLieZhuo.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
-            return interationCom.CanInteraction(mainObject);
+            var interactionCom = caiBan.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
+            return interactionCom.CanInteraction(mainObject);
         }
 
         public void InteractionIng(GameObject _obj)

@@ -176,16 +176,16 @@ namespace MelriRo.Object.JiRou
                 return;
             }
 
-            var sourceObjectType = attributeCom.GetAttribute<IAttribute_ObjectType>("Attribute_ObjectType");
-            if (sourceObjectType == null)
+            var targetObjectType = attributeCom.GetAttribute<IAttribute_ObjectType>("Attribute_ObjectType");
+            if (targetObjectType == null)
             {
                 return;
             }
             // Accepted targets are the configured box type, the JiPaiGe container and the YouGuo
             // pan; any other type is ignored.
-            if (sourceObjectType.ObjectType == this.rouHe_ObjectType ||
-                sourceObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.JiPaiGe ||
-                sourceObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.YouGuo)
+            if (targetObjectType.ObjectType == this.rouHe_ObjectType ||
+                targetObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.JiPaiGe ||
+                targetObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.YouGuo)
             {
                 var logicInteraction = attributeCom.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
                 if (logicInteraction.CanInteraction(this.mainObject))

@@ -112,7 +112,7 @@ namespace MelriRo.Scene.Update
                 Debug.Log(SaveInfoSystem.Instance.SaveInfo_Date.date);
                 EventManager.Instance.Trigger_Event("MervelFinish",new EventArgs_MervelInfo() {
                     finishDate = SaveInfoSystem.Instance.SaveInfo_Date.date,
-                    id = "Mervel_4"
+                    id = SaveInfo_Mervel.Mervel_全部精通
                 });
             }
         }

@@ -66,13 +66,13 @@ namespace MelriRo.Object.RouHe.JiLiu
                 GameObject _container = attribute_Containers.Value[i];
                 if (_container.transform.childCount == 0)
                 {
-                    GameObject _jiLiu_He = JiPai_HePool.GetFreeObject;
-                    _jiLiu_He.transform.SetParent(_container.transform,false);
-                    _jiLiu_He.transform.localPosition = Vector3.zero;
-                    _jiLiu_He.SetActive(true);
+                    GameObject _jiPai_He = JiPai_HePool.GetFreeObject;
+                    _jiPai_He.transform.SetParent(_container.transform,false);
+                    _jiPai_He.transform.localPosition = Vector3.zero;
+                    _jiPai_He.SetActive(true);
                     
-                    _jiLiu_He.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(_container);
-                    _jiLiu_He.GetComponent<LogicCom>().GetLogic<Logic_Containers_SortOrder_Object_JiRou>().SetSortGroupIndex(i);
+                    _jiPai_He.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(_container);
+                    _jiPai_He.GetComponent<LogicCom>().GetLogic<Logic_Containers_SortOrder_Object_JiRou>().SetSortGroupIndex(i);
                     break;
                 }
             }
