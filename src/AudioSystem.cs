@@ -29,8 +29,8 @@ public class AudioSystem : MonoBehaviour
             for (int i = 0; i < transform.childCount; i++)
             {
                 AudioSource audioSource = transform.GetChild(i).GetComponent<AudioSource>();
-                float audioSChange = _audioVolume == 0 ? 1 : audioSource.volume / _audioVolume;
-                audioSource.volume = audioSChange * value;
+                float audioChange = _audioVolume == 0 ? 1 : audioSource.volume / _audioVolume;
+                audioSource.volume = audioChange * value;
             }
             _audioVolume = value;
         }

@@ -30,19 +30,19 @@ public class SO_TaskInfo : ScriptableObject
         //获取属性组件
         AttributeCom attributeCom = _obj.GetComponent<AttributeCom>();
         //接触等级分
-        IAttribute_Float progressFiled = attributeCom.GetAttribute<IAttribute_Float>("Attribute_InteractionProgress");
+        IAttribute_Float progressField = attributeCom.GetAttribute<IAttribute_Float>("Attribute_InteractionProgress");
         // Doneness bands: below 0.25 adds nothing, 0.25 to 0.5 adds 1, 0.5 to 0.75 adds 4, 0.75 to
         // 1 adds 1, and 1 or more zeroes the score so far.
-        if (progressFiled.Value < 0.25f) { }
-        else if (progressFiled.Value < 0.5f)
+        if (progressField.Value < 0.25f) { }
+        else if (progressField.Value < 0.5f)
         {
             reward += 1;
         }
-        else if (progressFiled.Value < 0.75f)
+        else if (progressField.Value < 0.75f)
         {
             reward += 4;
         }
-        else if (progressFiled.Value < 1f)
+        else if (progressField.Value < 1f)
         {
             reward += 1;
         }

@@ -68,7 +68,7 @@ public class TimeScaleCom : MonoBehaviour
     /// <summary>
     /// Time.deltaTime
     /// </summary>
-    public float DelaTime => TimeScale * Time.deltaTime;
+    public float DeltaTime => TimeScale * Time.deltaTime;
 
     /// <summary>
     /// 添加
@@ -122,7 +122,7 @@ public class TimeScaleCom : MonoBehaviour
             float timer = 0;
             while (timer < _time)
             {
-                // Counted in TimeScaleSystem.DeltaTime rather than this component's DelaTime.
+                // Counted in TimeScaleSystem.DeltaTime rather than this component's DeltaTime.
                 timer += TimeScaleSystem.DeltaTime;
                 yield return null;
             }

@@ -32,9 +32,9 @@ namespace MelriRo.Common.SceneModule
             // Same length as the prefab list, so index i matches prefab i; skipped null prefabs
             // leave null holes.
             sceneObjects = new GameObject[createSceneObjectPrefabs.Length];
-            StartCoroutine(CrateSceneObjectsInCoroutine());
+            StartCoroutine(CreateSceneObjectsInCoroutine());
             
-            IEnumerator CrateSceneObjectsInCoroutine()
+            IEnumerator CreateSceneObjectsInCoroutine()
             {
                 for (int i = 0; i < createSceneObjectPrefabs.Length; i++)
                 {
@@ -42,7 +42,7 @@ namespace MelriRo.Common.SceneModule
                     
                     if (prefab == null)
                     {
-                        Debug.LogError($"CrateSceneObjectsInCoroutine:索引为{i}的预制体为null，跳过创建该物体");
+                        Debug.LogError($"CreateSceneObjectsInCoroutine:索引为{i}的预制体为null，跳过创建该物体");
                         continue; // 继续创建下一个
                     }   
                     GameObject wupin = Instantiate(prefab,transform,false);

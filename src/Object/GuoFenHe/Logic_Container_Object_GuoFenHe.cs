@@ -52,18 +52,18 @@ namespace MelriRo.Object.GuoFenHe
                 attribute_Container.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
-            GameObject _objHaveVolume = jiPaiToGuoFenPool.GetFreeObject;
+            GameObject _newObj = jiPaiToGuoFenPool.GetFreeObject;
             // Passing false keeps local values, so the zero local position below puts the object
             // exactly at containerParent.
-            _objHaveVolume.transform.SetParent(containerParent, false);
-            _objHaveVolume.transform.localPosition = Vector3.zero;
-            _objHaveVolume.SetActive(true);
+            _newObj.transform.SetParent(containerParent, false);
+            _newObj.transform.localPosition = Vector3.zero;
+            _newObj.SetActive(true);
             // GainInteraction is called on the new object before the type and Value are set, so at
             // that moment the container attribute still refers to the recycled object.
-            _objHaveVolume.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            _newObj.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_Container_ObjectTypeMono.ContainerType = Attribute_Container_ObjectType.ContainerTypeEnum.JiPaiToGuoFen;
-            attribute_Container.Value = _objHaveVolume;
+            attribute_Container.Value = _newObj;
         }
 
         /// <summary>
@@ -77,14 +77,14 @@ namespace MelriRo.Object.GuoFenHe
                 attribute_Container.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
-            GameObject _objNone = jiPai_GuoFenPool.GetFreeObject;
-            _objNone.transform.SetParent(containerParent, false);
-            _objNone.transform.localPosition = Vector3.zero;
-            _objNone.SetActive(true);
-            _objNone.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            GameObject _newObj = jiPai_GuoFenPool.GetFreeObject;
+            _newObj.transform.SetParent(containerParent, false);
+            _newObj.transform.localPosition = Vector3.zero;
+            _newObj.SetActive(true);
+            _newObj.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_Container_ObjectTypeMono.ContainerType = Attribute_Container_ObjectType.ContainerTypeEnum.JiPai_GuoFen;
-            attribute_Container.Value = _objNone;
+            attribute_Container.Value = _newObj;
         }
 
         /// <summary>
@@ -97,14 +97,14 @@ namespace MelriRo.Object.GuoFenHe
                 attribute_Container.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
-            GameObject _objHaveVolume = jiLiuToGuoFenPool.GetFreeObject;
-            _objHaveVolume.transform.SetParent(containerParent, false);
-            _objHaveVolume.transform.localPosition = Vector3.zero;
-            _objHaveVolume.SetActive(true);
-            _objHaveVolume.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            GameObject _newObj = jiLiuToGuoFenPool.GetFreeObject;
+            _newObj.transform.SetParent(containerParent, false);
+            _newObj.transform.localPosition = Vector3.zero;
+            _newObj.SetActive(true);
+            _newObj.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_Container_ObjectTypeMono.ContainerType = Attribute_Container_ObjectType.ContainerTypeEnum.JiLiuToGuoFen;
-            attribute_Container.Value = _objHaveVolume;
+            attribute_Container.Value = _newObj;
         }
 
         /// <summary>
@@ -117,14 +117,14 @@ namespace MelriRo.Object.GuoFenHe
                 attribute_Container.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
                 attribute_Container.Value.GetComponent<IObjectRecycleCom>().Recycle();
             }
-            GameObject _objNone = jiLiu_GuoFenPool.GetFreeObject;
-            _objNone.transform.SetParent(containerParent, false);
-            _objNone.transform.localPosition = Vector3.zero;
-            _objNone.SetActive(true);
-            _objNone.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
+            GameObject _newObj = jiLiu_GuoFenPool.GetFreeObject;
+            _newObj.transform.SetParent(containerParent, false);
+            _newObj.transform.localPosition = Vector3.zero;
+            _newObj.SetActive(true);
+            _newObj.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
 
             attribute_Container_ObjectTypeMono.ContainerType = Attribute_Container_ObjectType.ContainerTypeEnum.JiLiu_GuoFen;
-            attribute_Container.Value = _objNone;
+            attribute_Container.Value = _newObj;
         }
     }
 }

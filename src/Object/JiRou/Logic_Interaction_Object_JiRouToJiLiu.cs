@@ -93,8 +93,8 @@ namespace MelriRo.Object.JiRou
         {
             // The per-tick increment comes from the tool's own "Attribute_InteractionSpeed" float,
             // so faster tools finish sooner. For example, at 0.25 per call, four calls reach 1.
-            IAttribute_Float v = _obj.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_InteractionSpeed");
-            attribute_InteractionProgress.Value += v.Value;
+            IAttribute_Float interactionSpeed = _obj.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_InteractionSpeed");
+            attribute_InteractionProgress.Value += interactionSpeed.Value;
             // Clamped so progress never exceeds 1; this keeps the exact equality test below
             // reliable. For example, 0.9 + 0.25 = 1.15 becomes 1.
             if (attribute_InteractionProgress.Value > 1f)

@@ -22,7 +22,7 @@ namespace MelriRo.Object.JiangShua
 
             // Registered once in Awake, so repeated enable cycles from the pool do not add
             // duplicate handlers.
-            animationEventCom.RegisterAnimationEvent(Event_AniamtionEvent);
+            animationEventCom.RegisterAnimationEvent(Event_AnimationEvent);
         }
 
         void OnEnable()
@@ -33,7 +33,7 @@ namespace MelriRo.Object.JiangShua
             AudioSystem.PlayAudio(useAUdioClip);
         }
 
-        void Event_AniamtionEvent(string _args)
+        void Event_AnimationEvent(string _args)
         {
             if (_args == "Finish")
             {

@@ -213,9 +213,9 @@ namespace MelriRo.Object.Role
                         reward += so_TaskInfos[i].reward;
                     }
                     // Elapsed fraction of the allowed time, 0 when served instantly.
-                    float f = attribute_TaskFailTimer.Value / attribute_TaskFailTime.Value;
-                    // Speed bonus of 3 down to 0: at f = 0.5 Lerp gives 1.5, which rounds to 2.
-                    reward += Mathf.RoundToInt(Mathf.Lerp(3, 0, f));
+                    float elapsedFraction = attribute_TaskFailTimer.Value / attribute_TaskFailTime.Value;
+                    // Speed bonus of 3 down to 0: at half the time Lerp gives 1.5, which rounds to 2.
+                    reward += Mathf.RoundToInt(Mathf.Lerp(3, 0, elapsedFraction));
 
                     ILogic_Interaction interactionLogic = sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(IAttribute_ObjectType.ObjectTypeEnum.QianZhuo).GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
                     // Reward is paid as one interaction call per unit.

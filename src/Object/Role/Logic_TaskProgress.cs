@@ -39,9 +39,9 @@ namespace MelriRo.Object.Role
                 return;
             }
             // Remaining fraction: 30 of 60 seconds elapsed gives 0.5.
-            float f = 1 - attribute_TaskFailTimer.Value / attribute_TaskFailTime.Value;
-            progressSliderCom.value = f;
-            progressFillImageCom.color = sliderGradient.Evaluate(f);
+            float remainingFraction = 1 - attribute_TaskFailTimer.Value / attribute_TaskFailTime.Value;
+            progressSliderCom.value = remainingFraction;
+            progressFillImageCom.color = sliderGradient.Evaluate(remainingFraction);
         }
     }
 }

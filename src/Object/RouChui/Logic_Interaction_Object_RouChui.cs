@@ -197,14 +197,14 @@ namespace MelriRo.Object.RouChui
         /// </summary>
         public bool CanInteraction(GameObject _obj)
         {
-            GameObject _CaiBan = sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(Logic.Attribute.IAttribute_ObjectType.ObjectTypeEnum.CaiBan);
+            GameObject _caiBan = sceneObject_ObjectsMono.GetObjectByAttribute_ObjectType(Logic.Attribute.IAttribute_ObjectType.ObjectTypeEnum.CaiBan);
 
-            if (_CaiBan == null)
+            if (_caiBan == null)
             {
                 return false;
             }
 
-            return _CaiBan.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().CanInteraction(mainObject);
+            return _caiBan.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().CanInteraction(mainObject);
         }
 
         public void InteractionIng(GameObject _obj)

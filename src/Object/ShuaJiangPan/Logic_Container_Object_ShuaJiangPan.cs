@@ -54,10 +54,10 @@ namespace MelriRo.Object.ShuaJiangPan
             GameObject _container = null;
             for (int i = 0; i < attribute_ContainerParents.Value.Length; i++)
             {
-                var _containsConstainer = attribute_ContainerParents.Value[i];
-                if (_containsConstainer.transform.childCount == 0)
+                var _containerParent = attribute_ContainerParents.Value[i];
+                if (_containerParent.transform.childCount == 0)
                 {
-                    _container = _containsConstainer.gameObject;
+                    _container = _containerParent.gameObject;
                     break;
                 }
             }
@@ -73,7 +73,7 @@ namespace MelriRo.Object.ShuaJiangPan
             GameObject _containerObject = null;
             // Normal fried items arrive at half of their progress, while perfect ones get an extra
             // 0.5. For example, 0.8 becomes 0.4, or 0.9 if the item was perfect.
-            float _interactioniIngValue = _interactionProgress.Value / 2f;
+            float _interactionProgressValue = _interactionProgress.Value / 2f;
             // Only the four fried types are handled here. Any other type leaves _containerObject
             // null and the SetParent below throws, so callers must check CanInteraction first.
             switch (_objectType.ObjectType)
@@ -86,11 +86,11 @@ namespace MelriRo.Object.ShuaJiangPan
                     break;
                 case IAttribute_ObjectType.ObjectTypeEnum.JiLiu_Zha_Perfect:
                     _containerObject = jiLiu_ShuaJiangPool.GetFreeObject;
-                    _interactioniIngValue  += 0.5f;
+                    _interactionProgressValue  += 0.5f;
                     break;
                 case IAttribute_ObjectType.ObjectTypeEnum.JiPai_Zha_Perfect:
                     _containerObject = jiPai_ShuaJiangPool.GetFreeObject;
-                    _interactioniIngValue  += 0.5f;
+                    _interactionProgressValue  += 0.5f;
                     break;
             }
             
@@ -100,7 +100,7 @@ namespace MelriRo.Object.ShuaJiangPan
             _containerObject.transform.localPosition = Vector3.zero;
             // Progress is written before SetActive, so the value is already in place when the
             // object turns on and takes the interaction.
-            _containerObject.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_InteractionProgress").Value = _interactioniIngValue;
+            _containerObject.GetComponent<AttributeCom>().GetAttribute<IAttribute_Float>("Attribute_InteractionProgress").Value = _interactionProgressValue;
             _containerObject.SetActive(true);
             _containerObject.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>().GainInteraction(mainObject);
         }
