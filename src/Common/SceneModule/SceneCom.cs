@@ -45,9 +45,8 @@ namespace MelriRo.Common.SceneModule
                         Debug.LogError($"CreateSceneObjectsInCoroutine:索引为{i}的预制体为null，跳过创建该物体");
                         continue; // 继续创建下一个
                     }   
-                    GameObject wupin = Instantiate(prefab,transform,false);
                     //存储
-                    sceneObjects[i] = wupin;
+                    sceneObjects[i] = Instantiate(prefab,transform,false);
                     // One instance per frame spreads the cost of Instantiate over several frames.
                     yield return null;
                 }

@@ -46,7 +46,7 @@ namespace MelriRo.Logic.Logic
             moveFinishCallBack = _moveFinishCallBack;
             targetPosition = _position;
             // Facing is set once, from the vector to the target, before moving starts.
-            logic_LookAt.SetLookAt(targetPosition - mainTransform.transform.position);
+            logic_LookAt.SetLookAt(targetPosition - mainTransform.position);
             this.enabled = true;
             timelineCom.Play("Move");
         }
@@ -55,11 +55,11 @@ namespace MelriRo.Logic.Logic
         {
             // progress is z mapped into positionZRange and clamped to 0..1. With range (0, 10) and
             // z 2.5 it is 0.25, and speed and scale both lerp from .x to .y by it.
-            float progress = Mathf.Clamp01((mainTransform.transform.position.z - positionZRange.x) / (positionZRange.y - positionZRange.x));
+            float progress = Mathf.Clamp01((mainTransform.position.z - positionZRange.x) / (positionZRange.y - positionZRange.x));
             moveSpeed = Mathf.Lerp(moveSpeedRange.x, moveSpeedRange.y, progress);
 
             // Inside FixedUpdate, Time.deltaTime returns the fixed step.
-            Vector3 newPosition = Vector3.MoveTowards(mainTransform.transform.position, targetPosition, moveSpeed * Time.deltaTime);
+            Vector3 newPosition = Vector3.MoveTowards(mainTransform.position, targetPosition, moveSpeed * Time.deltaTime);
             mainTransform.position = newPosition;
             float finalScale = Mathf.Lerp(scaleRange.x, scaleRange.y, progress);
             mainTransform.localScale = new Vector3(finalScale, finalScale, finalScale);
@@ -110,7 +110,7 @@ namespace MelriRo.Logic.Logic
         public void MovePosition(Vector3 _position)
         {
             targetPosition = _position;
-            logic_LookAt.SetLookAt(targetPosition - this.mainTransform.position);
+            logic_LookAt.SetLookAt(targetPosition - mainTransform.position);
             mainTransform.position = _position;
         }
     }

@@ -133,7 +133,7 @@ namespace MelriRo.Logic.UI
         /// UI滑块事件-BGM音量
         /// </summary>
         /// <param name="_value"></param>
-        public void OnValueChange_BGM(System.Single _value)
+        public void OnValueChange_BGM(float _value)
         {
             AudioSystem.single.BGMVolume = _value;
             audioVolumeChange = true;
@@ -142,7 +142,7 @@ namespace MelriRo.Logic.UI
         /// UI滑块事件-音效音量
         /// </summary>
         /// <param name="_value"></param>
-        public void OnValueChange_Audio(System.Single _value)
+        public void OnValueChange_Audio(float _value)
         {
             AudioSystem.single.AudioVolume = _value;
             audioVolumeChange = true;

@@ -177,8 +177,8 @@ namespace MelriRo.Object.JiPai
         private void OnMouseButtonDown(InputManager.TouchInfo _touchInfo)
         {
             bodyTransform.transform.position = _touchInfo.worldPosition;
-            colliderCom.gameObject.SetActive(value: false);
-            ghostRendererObj.SetActive(value: true);
+            colliderCom.gameObject.SetActive(false);
+            ghostRendererObj.SetActive(true);
             logic_SortLayerHigh.HighLight();
         }
 
@@ -227,8 +227,8 @@ namespace MelriRo.Object.JiPai
         private void OnMouseButtonUp(InputManager.TouchInfo _touchInfo)
         {
             bodyTransform.transform.localPosition = Vector3.zero;
-            colliderCom.gameObject.SetActive(value: true);
-            ghostRendererObj.SetActive(value: false);
+            colliderCom.gameObject.SetActive(true);
+            ghostRendererObj.SetActive(false);
             logic_SortLayerHigh.ResetDefault();
             if (objectInInteraction != null)
             {

@@ -175,8 +175,8 @@ namespace MelriRo.Object.JiPai
             bodyTransform.transform.position = _touchInfo.worldPosition;
             // Hiding the collider keeps the drag raycasts from hitting this piece under the
             // finger.
-            colliderCom.gameObject.SetActive(value: false);
-            ghostRendererObj.SetActive(value: true);
+            colliderCom.gameObject.SetActive(false);
+            ghostRendererObj.SetActive(true);
             logic_SortLayerHigh.HighLight();
         }
 
@@ -224,8 +224,8 @@ namespace MelriRo.Object.JiPai
         private void OnMouseButtonUp(InputManager.TouchInfo _touchInfo)
         {
             bodyTransform.transform.localPosition = Vector3.zero;
-            colliderCom.gameObject.SetActive(value: true);
-            ghostRendererObj.SetActive(value: false);
+            colliderCom.gameObject.SetActive(true);
+            ghostRendererObj.SetActive(false);
             logic_SortLayerHigh.ResetDefault();
 
             Ray ray = mainCamera.ScreenPointToRay(_touchInfo.screenPosition);

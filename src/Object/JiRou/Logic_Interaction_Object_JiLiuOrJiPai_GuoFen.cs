@@ -72,12 +72,12 @@ namespace MelriRo.Object.JiRou
         {
             // Inspector slots are typed as MonoBehaviour and cast here; a component that lacks the
             // interface gives null, and the event subscriptions below then throw in Awake.
-            objectRecycleCom = this.objectRecycleMono as IObjectRecycleCom;
-            attribute_ContainerParent = this.attribute_ContainerParentMono as IAttribute_GameObject;
-            attribute_ContainerParent_ObjectType = this.attribute_ContainerParent_ObjectTypeMono as IAttribute_ObjectType;
-            logic_InputDetection = this.logic_InputDetectionMono as ILogic_InputDetection;
-            logic_RendererOutline = this.logic_RendererOutlineMono as ILogic_RendererOutline;
-            logic_SortLayerHigh = this.logic_SortLayerHighMono as ILogic_SortLayerHigh;
+            objectRecycleCom = objectRecycleMono as IObjectRecycleCom;
+            attribute_ContainerParent = attribute_ContainerParentMono as IAttribute_GameObject;
+            attribute_ContainerParent_ObjectType = attribute_ContainerParent_ObjectTypeMono as IAttribute_ObjectType;
+            logic_InputDetection = logic_InputDetectionMono as ILogic_InputDetection;
+            logic_RendererOutline = logic_RendererOutlineMono as ILogic_RendererOutline;
+            logic_SortLayerHigh = logic_SortLayerHighMono as ILogic_SortLayerHigh;
 
             // Subscribed once in Awake and never removed, so the handlers stay attached across
             // recycling.
@@ -106,27 +106,27 @@ namespace MelriRo.Object.JiRou
 
         private void OnMouseButtonDown(InputManager.TouchInfo _touchInfo)
         {
-            this.bodyTransform.transform.position = _touchInfo.worldPosition;
+            bodyTransform.transform.position = _touchInfo.worldPosition;
             // The own collider is switched off while dragging so the ray under the pointer hits
             // what lies below rather than this object.
-            this.colliderCom.gameObject.SetActive(false);
-            this.ghostRendererObj.SetActive(true);
-            this.logic_SortLayerHigh.HighLight();
+            colliderCom.gameObject.SetActive(false);
+            ghostRendererObj.SetActive(true);
+            logic_SortLayerHigh.HighLight();
         }
 
         private void OnMouseButtonMove(InputManager.TouchInfo _touchInfo)
         {
-            this.bodyTransform.transform.position = _touchInfo.worldPosition;
-            var ray = this.mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
+            bodyTransform.transform.position = _touchInfo.worldPosition;
+            var ray = mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
             // The ray runs 200 units from the camera and only sees layers in gameLayerMask; a
             // target outside that range or layer counts as empty space.
-            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, this.gameLayerMask);
+            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, gameLayerMask);
             if (raycastHit2D.collider == null)
             {
-                if (this.objectInInteraction != null)
+                if (objectInInteraction != null)
                 {
-                    this.objectInInteraction.OutInteraction(this.mainObject);
-                    this.objectInInteraction = null;
+                    objectInInteraction.OutInteraction(mainObject);
+                    objectInInteraction = null;
                 }
                 return;
             }
@@ -136,19 +136,19 @@ namespace MelriRo.Object.JiRou
             // The hovered target keeps one highlight: the old one is told OutInteraction before
             // the new one gets InInteraction, and nothing is sent while the pointer stays on the
             // same target.
-            if (this.objectInInteraction != null)
+            if (objectInInteraction != null)
             {
-                if (this.objectInInteraction != logic)
+                if (objectInInteraction != logic)
                 {
-                    this.objectInInteraction.OutInteraction(this.mainObject);
-                    this.objectInInteraction = logic;
-                    this.objectInInteraction.InInteraction(this.mainObject);
+                    objectInInteraction.OutInteraction(mainObject);
+                    objectInInteraction = logic;
+                    objectInInteraction.InInteraction(mainObject);
                 }
             }
             else
             {
-                this.objectInInteraction = logic;
-                this.objectInInteraction.InInteraction(this.mainObject);
+                objectInInteraction = logic;
+                objectInInteraction.InInteraction(mainObject);
             }
         }
 
@@ -156,13 +156,13 @@ namespace MelriRo.Object.JiRou
         {
             // Snaps the body back under its parent before the drop is tested, so a refused drop
             // leaves the piece where it was.
-            this.bodyTransform.transform.localPosition = Vector3.zero;
-            this.colliderCom.gameObject.SetActive(true);
-            this.ghostRendererObj.SetActive(false);
-            this.logic_SortLayerHigh.ResetDefault();
+            bodyTransform.transform.localPosition = Vector3.zero;
+            colliderCom.gameObject.SetActive(true);
+            ghostRendererObj.SetActive(false);
+            logic_SortLayerHigh.ResetDefault();
 
-            var ray = this.mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
-            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, this.gameLayerMask);
+            var ray = mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
+            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, gameLayerMask);
             if (raycastHit2D.collider == null)
             {
                 return;
@@ -183,29 +183,29 @@ namespace MelriRo.Object.JiRou
             }
             // Accepted targets are the configured box type, the JiPaiGe container and the YouGuo
             // pan; any other type is ignored.
-            if (targetObjectType.ObjectType == this.rouHe_ObjectType ||
+            if (targetObjectType.ObjectType == rouHe_ObjectType ||
                 targetObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.JiPaiGe ||
                 targetObjectType.ObjectType == IAttribute_ObjectType.ObjectTypeEnum.YouGuo)
             {
                 var logicInteraction = attributeCom.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
-                if (logicInteraction.CanInteraction(this.mainObject))
+                if (logicInteraction.CanInteraction(mainObject))
                 {
                     // The old container is told LostInteraction before the new one gets
                     // GainInteraction, so the piece is never listed as held by both.
-                    this.attribute_ContainerParent.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>()
-                        .LostInteraction(this.mainObject);
-                    logicInteraction.GainInteraction(this.mainObject);
+                    attribute_ContainerParent.Value.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>()
+                        .LostInteraction(mainObject);
+                    logicInteraction.GainInteraction(mainObject);
                     // Recycle runs only after the handover, because the new container has to read
                     // mainObject while it is still live.
-                    this.objectRecycleCom.Recycle();
+                    objectRecycleCom.Recycle();
                 }
             }
 
             // The hover highlight is cleared on every release, whether or not the drop worked.
-            if (this.objectInInteraction != null)
+            if (objectInInteraction != null)
             {
-                this.objectInInteraction.OutInteraction(this.mainObject);
-                this.objectInInteraction = null;
+                objectInInteraction.OutInteraction(mainObject);
+                objectInInteraction = null;
             }
         }
 
@@ -229,10 +229,9 @@ namespace MelriRo.Object.JiRou
         /// </summary>
         public void GainInteraction(GameObject _obj)
         {
-            AttributeCom attributeCom;
-            attributeCom = _obj.GetComponent<AttributeCom>();
-            this.attribute_ContainerParent_ObjectType.ObjectType = attributeCom.GetAttribute<IAttribute_ObjectType>().ObjectType;
-            this.attribute_ContainerParent.Value = _obj;
+            AttributeCom attributeCom = _obj.GetComponent<AttributeCom>();
+            attribute_ContainerParent_ObjectType.ObjectType = attributeCom.GetAttribute<IAttribute_ObjectType>().ObjectType;
+            attribute_ContainerParent.Value = _obj;
         }
 
         public void LostInteraction(GameObject _obj)
@@ -245,12 +244,12 @@ namespace MelriRo.Object.JiRou
         /// </summary>
         public void InInteraction(GameObject _obj)
         {
-            this.logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.UnInteractionColor);
+            logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.UnInteractionColor);
         }
 
         public void OutInteraction(GameObject _obj)
         {
-            this.logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.DefaultColor);
+            logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.DefaultColor);
         }
     }
 }

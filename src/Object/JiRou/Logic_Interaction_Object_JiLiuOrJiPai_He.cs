@@ -76,12 +76,12 @@ namespace MelriRo.Object.JiRou
         /// </summary>
         private void Awake()
         {
-            objectRecycleCom = this.objectRecycleMono as IObjectRecycleCom;
-            attribute_ContainerParent = this.attribute_ContainerParentMono as IAttribute_GameObject;
-            attribute_ContainerParent_ObjectType = this.attribute_ContainerParent_ObjectTypeMono as IAttribute_ObjectType;
-            logic_RendererOutline = this.logic_RendererOutlineMono as ILogic_RendererOutline;
-            logic_SortLayerHigh = this.logic_SortLayerHighMono as ILogic_SortLayerHigh;
-            logic_InputDetection = this.logic_InputDetectionMono as ILogic_InputDetection;
+            objectRecycleCom = objectRecycleMono as IObjectRecycleCom;
+            attribute_ContainerParent = attribute_ContainerParentMono as IAttribute_GameObject;
+            attribute_ContainerParent_ObjectType = attribute_ContainerParent_ObjectTypeMono as IAttribute_ObjectType;
+            logic_RendererOutline = logic_RendererOutlineMono as ILogic_RendererOutline;
+            logic_SortLayerHigh = logic_SortLayerHighMono as ILogic_SortLayerHigh;
+            logic_InputDetection = logic_InputDetectionMono as ILogic_InputDetection;
             // There are no hover handlers; the outline is set on press and release instead.
             logic_InputDetection.onMouseButtonDown += OnMouseButtonDown;
             logic_InputDetection.onMouseButtonMove += OnMouseButtonMove;
@@ -95,68 +95,68 @@ namespace MelriRo.Object.JiRou
 
         private void OnMouseButtonDown(InputManager.TouchInfo _touchInfo)
         {
-            this.bodyTransform.position = _touchInfo.worldPosition;
-            this.ghostRendererObj.SetActive(true);
-            this.logic_SortLayerHigh.HighLight();
-            this.logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.MouseInColor);
+            bodyTransform.position = _touchInfo.worldPosition;
+            ghostRendererObj.SetActive(true);
+            logic_SortLayerHigh.HighLight();
+            logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.MouseInColor);
 
             // Played at half volume on pick-up; the matching put-down sound plays on every
             // release, drop or not.
-            AudioSystem.PlayAudio(this.takeAudioClip, 0.5f);
+            AudioSystem.PlayAudio(takeAudioClip, 0.5f);
         }
 
         private void OnMouseButtonMove(InputManager.TouchInfo _touchInfo)
         {
-            this.bodyTransform.position = _touchInfo.worldPosition;
-            var ray = this.mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
-            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, this.gameLayerMask);
+            bodyTransform.position = _touchInfo.worldPosition;
+            var ray = mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
+            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, gameLayerMask);
 
             if (raycastHit2D.collider == null)
             {
-                if (this.objectInInteraction != null)
+                if (objectInInteraction != null)
                 {
-                    this.objectInInteraction.OutInteraction(this.mainObject);
-                    this.objectInInteraction = null;
+                    objectInInteraction.OutInteraction(mainObject);
+                    objectInInteraction = null;
                 }
                 return;
             }
 
             var logic = raycastHit2D.collider.GetComponentInParent<LogicCom>().GetLogic<ILogic_Interaction>();
-            if (this.objectInInteraction != null)
+            if (objectInInteraction != null)
             {
-                if (this.objectInInteraction != logic)
+                if (objectInInteraction != logic)
                 {
-                    this.objectInInteraction.OutInteraction(this.mainObject);
-                    this.objectInInteraction = logic;
-                    this.objectInInteraction.InInteraction(this.mainObject);
+                    objectInInteraction.OutInteraction(mainObject);
+                    objectInInteraction = logic;
+                    objectInInteraction.InInteraction(mainObject);
                 }
             }
             else
             {
-                this.objectInInteraction = logic;
-                this.objectInInteraction.InInteraction(this.mainObject);
+                objectInInteraction = logic;
+                objectInInteraction.InInteraction(mainObject);
             }
         }
 
         private void OnMouseButtonUp(InputManager.TouchInfo _touchInfo)
         {
-            AudioSystem.PlayAudio(this.putAudioClip, 0.5f);
+            AudioSystem.PlayAudio(putAudioClip, 0.5f);
 
-            this.bodyTransform.localPosition = Vector3.zero;
-            this.ghostRendererObj.SetActive(false);
-            this.logic_SortLayerHigh.ResetDefault();
+            bodyTransform.localPosition = Vector3.zero;
+            ghostRendererObj.SetActive(false);
+            logic_SortLayerHigh.ResetDefault();
 
             // Hover cleanup and outline reset come before the ray, so they happen even when the
             // drop finds nothing.
-            if (this.objectInInteraction != null)
+            if (objectInInteraction != null)
             {
-                this.objectInInteraction.OutInteraction(this.mainObject);
-                this.objectInInteraction = null;
+                objectInInteraction.OutInteraction(mainObject);
+                objectInInteraction = null;
             }
-            this.logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.DefaultColor);
+            logic_RendererOutline.SetOutlineColor(ILogic_RendererOutline.DefaultColor);
 
-            var ray = this.mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
-            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, this.gameLayerMask);
+            var ray = mainCamera.ScreenPointToRay(_touchInfo.screenPosition);
+            var raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 200, gameLayerMask);
             if (raycastHit2D.collider == null)
             {
                 return;
@@ -171,13 +171,13 @@ namespace MelriRo.Object.JiRou
                 case IAttribute_ObjectType.ObjectTypeEnum.YouGuo:
                 case IAttribute_ObjectType.ObjectTypeEnum.JiPaiGe:
                     var logicInteraction = attributeCom.GetComponent<LogicCom>().GetLogic<ILogic_Interaction>();
-                    if (logicInteraction.CanInteraction(this.mainObject))
+                    if (logicInteraction.CanInteraction(mainObject))
                     {
                         // The old parent's LogicCom is looked up through its parents, unlike the
                         // piece, which reads it from the stored object itself.
-                        this.attribute_ContainerParent.Value.GetComponentInParent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(this.mainObject);
-                        logicInteraction.GainInteraction(this.mainObject);
-                        this.objectRecycleCom.Recycle();
+                        attribute_ContainerParent.Value.GetComponentInParent<LogicCom>().GetLogic<ILogic_Interaction>().LostInteraction(mainObject);
+                        logicInteraction.GainInteraction(mainObject);
+                        objectRecycleCom.Recycle();
                     }
                     break;
             }
@@ -192,9 +192,9 @@ namespace MelriRo.Object.JiRou
         {
             // The body is reparented with worldPositionStays false, so it takes the target's local
             // frame and comes out at its local offset.
-            this.bodyTransform.SetParent(_obj.transform, false);
-            this.attribute_ContainerParent.Value = _obj;
-            this.attribute_ContainerParent_ObjectType.ObjectType = _obj.GetComponentInParent<AttributeCom>().GetAttribute<IAttribute_ObjectType>().ObjectType;
+            bodyTransform.SetParent(_obj.transform, false);
+            attribute_ContainerParent.Value = _obj;
+            attribute_ContainerParent_ObjectType.ObjectType = _obj.GetComponentInParent<AttributeCom>().GetAttribute<IAttribute_ObjectType>().ObjectType;
         }
 
         public void InteractionIng(GameObject _obj)
@@ -208,7 +208,7 @@ namespace MelriRo.Object.JiRou
         public void LostInteraction(GameObject _obj)
         {
             // Returns the body to this box's own object when a container gives it up.
-            this.bodyTransform.SetParent(this.mainObject.transform, false);
+            bodyTransform.SetParent(mainObject.transform, false);
         }
 
         public void InInteraction(GameObject _obj)

@@ -152,8 +152,7 @@ namespace MelriRo.Object.QianZhuo
         public void GainInteraction(GameObject _obj)
         {
             Vector3 startPosition = _obj.GetComponent<AttributeCom>().GetAttribute<IAttribute_GameObject>("Attribute_RewardPoint").Value.transform.position;
-            Vector3 randomStart;
-            randomStart = startPosition;
+            Vector3 randomStart = startPosition;
             // The landing x is clamped to the range -400 to 800 before jitter. For example, a
             // reward point at x = 950 lands between 700 and 900.
             if (randomStart.x < -400f)
@@ -175,7 +174,7 @@ namespace MelriRo.Object.QianZhuo
             // The coin is parented under the container first, so the touch sweeps can find it.
             obj.transform.SetParent(attribute_ContainerParent.Value.transform);
             obj.GetComponent<Object_QianMono>().SetPositions(startPosition, randomStart);
-            obj.gameObject.SetActive(value: true);
+            obj.SetActive(true);
             // Throttles the gain sound to at most once per 0.5 s. The coroutine counts the timer
             // back to zero, and calls that arrive in between stay silent.
             if (gainAudioTimer <= 0f)

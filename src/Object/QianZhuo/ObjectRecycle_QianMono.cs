@@ -45,7 +45,7 @@ namespace MelriRo.Object.QianZhuo
             startPosition = transform.position;
             // Passing worldPositionStays false keeps the local values under the pool. This does
             // not visibly move the coin, because LateUpdate sets the world position each frame.
-            transform.SetParent(Parent.transform, worldPositionStays: false);
+            transform.SetParent(Parent.transform, false);
             ScoreManager.Instance.AddScore(1);
             AudioSystem.PlayAudio(takeAudioClip, 0.5f);
         }
@@ -70,7 +70,7 @@ namespace MelriRo.Object.QianZhuo
                     return;
                 }
 
-                gameObject.SetActive(value: false);
+                gameObject.SetActive(false);
                 enabled = false;
             }
         }

@@ -57,7 +57,7 @@ namespace MelriRo.Object.ShuaJiangPan
                 var _containerParent = attribute_ContainerParents.Value[i];
                 if (_containerParent.transform.childCount == 0)
                 {
-                    _container = _containerParent.gameObject;
+                    _container = _containerParent;
                     break;
                 }
             }

@@ -29,7 +29,7 @@ namespace MelriRo.Object.Role.GuangZhi
             //播放Timeline
             timelineCom.Play(TimelineName_Attack, UnityEngine.Playables.DirectorWrapMode.None, true);
             //监听Spine的动画事件
-            spineAnimationCom.AnimationState.Event += AnimationState_Event; ;
+            spineAnimationCom.AnimationState.Event += AnimationState_Event;
             // Movement is disabled before the callback is stored; order here has no effect because
             // nothing fires until Spine events arrive.
             logic_RandomMoveMono.gameObject.SetActive(false);

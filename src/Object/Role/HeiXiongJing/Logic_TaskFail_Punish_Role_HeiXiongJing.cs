@@ -36,7 +36,7 @@ namespace MelriRo.Object.Role.HeiXiongJing
             //播放Timeline
             timelineCom.Play(TimelineName_Attack, UnityEngine.Playables.DirectorWrapMode.None, true);
             //监听Spine的动画事件
-            spineAnimationCom.AnimationState.Event += AnimationState_Event; ;
+            spineAnimationCom.AnimationState.Event += AnimationState_Event;
             //保存回调
             finishCallBack = _finishCallBack;
             //禁用一些内容

@@ -107,7 +107,7 @@ namespace MelriRo.Object.RouHe.JiLiu
                 {
                     // Returns the slot object itself, not the box; callers look for the box among
                     // its children.
-                    return _container.transform.gameObject;
+                    return _container;
                 }
             }
             return null;
