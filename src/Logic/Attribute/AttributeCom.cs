@@ -69,10 +69,10 @@ namespace MelriRo.Logic.Attribute
             // 将自己下面挂载的Attribute获取，并添加到_attributes
             for (int i = 0; i < attributeParent.transform.childCount; i++)
             {
-                var variable = attributeParent.transform.GetChild(i).GetComponent<IAttributeElement>();
-                if (variable != null)
+                var attributeElement = attributeParent.transform.GetChild(i).GetComponent<IAttributeElement>();
+                if (attributeElement != null)
                 {
-                    _attributes.Add(variable);
+                    _attributes.Add(attributeElement);
                 }
             }
         }

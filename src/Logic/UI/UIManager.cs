@@ -54,10 +54,10 @@ namespace MelriRo.Logic.UI
 
         private void Event_ShowTalk(IEventArgs _args)
         {
-            EventArgs_TalkInfo eventArgs_TalkInfoCom = _args as EventArgs_TalkInfo;
+            EventArgs_TalkInfo eventArgs_TalkInfo = _args as EventArgs_TalkInfo;
             // The cast gives null for other argument types, and that then throws on the field
             // access.
-            ui_TalkDialogMono.ShowTalkInfo(eventArgs_TalkInfoCom.followTransform, eventArgs_TalkInfoCom.talkContent);
+            ui_TalkDialogMono.ShowTalkInfo(eventArgs_TalkInfo.followTransform, eventArgs_TalkInfo.talkContent);
         }
         private void Event_BattleTimerFinish(IEventArgs obj)
         {

@@ -148,20 +148,20 @@ namespace MelriRo.Object.JiRou
 
             // Recycle existing tags first so a repeated Refresh does not stack tags; only child 0
             // is recycled, so each slot must hold at most one tag.
-            foreach (GameObject i in attribute_ContainerBoxs_Tag.Value)
+            foreach (GameObject tagBox in attribute_ContainerBoxs_Tag.Value)
             {
-                if(i.transform.childCount != 0)
+                if(tagBox.transform.childCount != 0)
                 {
                     // The child must carry an IObjectRecycleCom, otherwise this throws.
-                    i.transform.GetChild(0).GetComponent<IObjectRecycleCom>().Recycle();
+                    tagBox.transform.GetChild(0).GetComponent<IObjectRecycleCom>().Recycle();
                 }
             }
 
-            foreach (GameObject i in attribute_ContainerBoxs_Tag_Take.Value)
+            foreach (GameObject tagBox in attribute_ContainerBoxs_Tag_Take.Value)
             {
-                if (i.transform.childCount != 0)
+                if (tagBox.transform.childCount != 0)
                 {
-                    i.transform.GetChild(0).GetComponent<IObjectRecycleCom>().Recycle();
+                    tagBox.transform.GetChild(0).GetComponent<IObjectRecycleCom>().Recycle();
                 }
             }
 
