@@ -102,19 +102,25 @@ public class TimeScaleCom : MonoBehaviour
     /// </summary>
     private TimeInfluenceFlags? catonTimeInfluence;
     /// <summary>
+    /// Stops a running stutter or freeze; a freeze stopped early gives back the flags it replaced.
+    /// </summary>
+    private void StopCaton()
+    {
+        if (catonCoroutine != null) 
+        {
+            StopCoroutine(catonCoroutine);
+            timeInfluence = catonTimeInfluence ?? timeInfluence;
+            catonTimeInfluence = null;
+        }
+    }
+    /// <summary>
     /// 卡顿
     /// </summary>
     /// <param name="_time"></param>
     /// <param name="_weigth"></param>
     public void Caton(float _time,float _weigth)
     {
-        if (catonCoroutine != null) 
-        {
-            StopCoroutine(catonCoroutine);
-            // A freeze stopped early gives back the flags it replaced.
-            timeInfluence = catonTimeInfluence ?? timeInfluence;
-            catonTimeInfluence = null;
-        }
+        StopCaton();
         catonCoroutine = StartCoroutine(CatonByCoroutine());
         IEnumerator CatonByCoroutine() 
         {
@@ -136,13 +142,7 @@ public class TimeScaleCom : MonoBehaviour
     /// <param name="_time"></param>
     public void Caton(float _time)
     {
-        if (catonCoroutine != null) 
-        {
-            StopCoroutine(catonCoroutine);
-            // A freeze stopped early gives back the flags it replaced.
-            timeInfluence = catonTimeInfluence ?? timeInfluence;
-            catonTimeInfluence = null;
-        }
+        StopCaton();
         catonCoroutine = StartCoroutine(CatonByCoroutine());
         IEnumerator CatonByCoroutine()
         {
